@@ -1,0 +1,9 @@
+using System;
+
+namespace Selbetia.MediaService
+{
+    /// <summary>
+    /// Raised when video playback finishes; the EventArgs carries no data.
+    /// </summary>
+    public delegate void VideoComplete(object sender, EventArgs e);
+}
