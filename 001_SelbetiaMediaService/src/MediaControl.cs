@@ -1,10 +1,5 @@
-using Analysys.EventAnalysis;
-using CommonHelper.EASendMail;
-using CommonHelper.Model;
 using DirectShowLib;
-using DirectShowLib.SES;
 using Newtonsoft.Json;
-using Selbetia.EventTracking.TingYun;
 using System;
 using System.Configuration;
 using System.IO;

@@ -5,6 +5,7 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.Runtime.InteropServices;
 using System.Configuration;
+using VCamCOMLib;
 
 namespace Selbetia.MediaService {
     /// <summary>
@@ -19,6 +20,7 @@ namespace Selbetia.MediaService {
 
         private VideoCaptureDevice videoSourceSys; // 视频源  
         private FilterInfoCollection videoDevices;   // 视频设备  
+        private VCamSDK vcam;   // 虚拟摄像头
 
         private string config_DeviceName;    //摄像头名称
         private string config_IsUseDevice;   //是否使用指定摄像头
@@ -63,6 +65,9 @@ namespace Selbetia.MediaService {
         public bool OpenCameraEx( string camName) {
             try {
                 LoadConfig();
+                if (vcam == null) {
+                    vcam = new VCamSDK();
+                }
                 // IsUseDevice "1" overrides any name passed in; an empty name also falls back to
                 // the configured one.
                 if (config_IsUseDevice.Equals("1") || camName.Equals("")) {
@@ -179,6 +184,8 @@ namespace Selbetia.MediaService {
             Marshal.Copy(ptr, rBytes, 0, bitmapBytes);
             // unlock
             bmp0.UnlockBits(rectData);
+            // 输出到虚拟摄像头
+            vcam.PlayBuffer(ref rBytes[0], (uint)width, (uint)height);
 
             // Disposes the resized copy, or the original when no resize was done.
             bmp0.Dispose();
