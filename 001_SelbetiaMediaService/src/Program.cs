@@ -1,0 +1,23 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace Selbetia.MediaService
+{
+    static class Program
+    {
+        /// <summary>
+        /// 启动画笔工具栏：shown at the stored position, as FrmCanvas.ShowToolBox does, until it closes.
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            Application.EnableVisualStyles();
+            Application.SetCompatibleTextRenderingDefault(false);
+            FrmToolBox toolBox = new FrmToolBox();
+            toolBox.Location = new Point(ToolBoxConfig.PosX, ToolBoxConfig.PosY);
+            toolBox.StartPosition = FormStartPosition.Manual;
+            Application.Run(toolBox);
+        }
+    }
+}
