@@ -709,7 +709,9 @@ namespace Selbetia.MediaService
             toolBox.ResetMouseIcon();
             // Detached from this form as MDI parent before Close.
             toolBox.MdiParent = null;
-            string path = string.Format("{0}\\images\\{1}.jpg", FileHelper.CURRENT_DIR, DateTime.Now.ToString("yyMMddHHmmss"));
+            // Built with Path.Combine: Image.Save hands the path to GDI+ as it stands, so a
+            // backslash path names no folder off Windows.
+            string path = Path.Combine(FileHelper.CURRENT_DIR, "images", DateTime.Now.ToString("yyMMddHHmmss") + ".jpg");
             bmp.Save(path);
             Close();
             if (isShowToolBox)
