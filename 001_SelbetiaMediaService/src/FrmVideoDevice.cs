@@ -108,9 +108,9 @@ namespace Selbetia.MediaService
                 {
                     if (str.Contains("deviceName :"))
                     {
-                        // The value is the text between the first and second colon, leading space
-                        // included.
-                        this.cbVideoDevice.Text = str.Split(':')[1];
+                        // The value is the text between the first and second colon, trimmed so
+                        // that it matches the listed name.
+                        this.cbVideoDevice.Text = str.Split(':')[1].Trim();
                     }
                     else if (str.Contains("deviceID :"))
                     {
@@ -135,13 +135,14 @@ namespace Selbetia.MediaService
                     }
                     else if (str.Contains("resolutionWidth :"))
                     {
-                        resWidth = this.cbVideoDevice.Text = str.Split(':')[1];
+                        resWidth = str.Split(':')[1].Trim();
                     }
                     else if (str.Contains("resolutionHeight :"))
                     {
-                        resHeight = this.cbVideoDevice.Text = str.Split(':')[1];
+                        resHeight = str.Split(':')[1].Trim();
                         // Needs the width line to come before the height line, otherwise resWidth
-                        // is still empty here.
+                        // is still empty here. A listed resolution selects its item, whose
+                        // handler sets resolutionWidth and resolutionHeight.
                         this.cbResolution.Text = resWidth + "x" + resHeight;
                     }
                     else if (str.Contains("frameInterval :"))
@@ -157,7 +158,7 @@ namespace Selbetia.MediaService
                     }
                     else if (str.Contains("audioDeviceName :"))
                     {
-                        this.cbAudioInputDevice.Text = str.Split(':')[1];
+                        this.cbAudioInputDevice.Text = str.Split(':')[1].Trim();
                     }
                     else if (str.Contains("audioDeviceID :"))
                     {
