@@ -86,13 +86,13 @@ namespace Selbetia.MediaService
                 {
                     if (fileStr.Contains(@"width :"))
                     {
-                        // Only the text between the first and second colon is kept, with its
-                        // leading space. For example, "width : 640" gives " 640".
-                        tbVideoWidth.Text = fileStr.Split(':')[1];
+                        // Only the text between the first and second colon is kept, trimmed. For
+                        // example, "width : 640" gives "640".
+                        tbVideoWidth.Text = fileStr.Split(':')[1].Trim();
                     }
                     else if (fileStr.Contains(@"height :"))
                     {
-                        tbVideoHeight.Text = fileStr.Split(':')[1];
+                        tbVideoHeight.Text = fileStr.Split(':')[1].Trim();
                     }
                     else if (fileStr.Contains(@"volume :"))
                     {
@@ -107,7 +107,7 @@ namespace Selbetia.MediaService
                     }
                     else if (fileStr.Contains(@"deinterlacing : "))
                     {
-                        cbDeinterlacing.Text = fileStr.Split(':')[1];
+                        cbDeinterlacing.Text = fileStr.Split(':')[1].Trim();
                     }
                     else if (fileStr.Contains(@"isPlaylistLooping :"))
                     {
@@ -134,6 +134,8 @@ namespace Selbetia.MediaService
         /// </summary>
         private void SavePlayList(string sectionName)
         {
+            // Without a section there is nothing to rewrite.
+            if (sectionName.Equals(string.Empty)) return;
             string str = string.Empty;
             int line = 0;
             int mediaLine = 10000;
@@ -228,9 +230,8 @@ namespace Selbetia.MediaService
                 while (!sr.EndOfStream)
                 {
                     string fileStr = sr.ReadLine();
-                    // With no playlist line present, the entries take the place of the line ten
-                    // below the header, and that line is not written back. If the list is empty,
-                    // that line simply disappears.
+                    // With no playlist line present, the entries go in before the line ten
+                    // below the header, the line that closes the section's data.
                     if (line == (mediaLine + 10))
                     {
                         foreach (var item in listBox1.Items)
@@ -238,10 +239,7 @@ namespace Selbetia.MediaService
                             str = str + @"          playlist : " + item.ToString() + "\n";
                         }
                     }
-                    else
-                    {
-                        str = str + fileStr + "\n";
-                    }
+                    str = str + fileStr + "\n";
                     line += 1;
                 }
             }
@@ -366,7 +364,8 @@ namespace Selbetia.MediaService
             if (!isEx)
             {
                 sr.Close();
-                sr = new StreamReader(FrmSetting._scenesXConfigFileName);
+                // The second pass reads the edited text, so the values written above stay.
+                sr = new StreamReader(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(str)));
                 line = 0;
                 sr.BaseStream.Seek(0, SeekOrigin.Begin);
                 str = string.Empty;
@@ -380,10 +379,7 @@ namespace Selbetia.MediaService
                             str = str + @"          playlist : " + item.ToString() + "\n";
                         }
                     }
-                    else
-                    {
-                        str = str + fileStr + "\n";
-                    }
+                    str = str + fileStr + "\n";
                     line += 1;
                 }
             }
@@ -399,8 +395,7 @@ namespace Selbetia.MediaService
         private void tbVideoWidth_TextChanged(object sender, EventArgs e)
         {
             int width;
-            // Text that does not parse leaves the previous width in place. The " 640" loaded from
-            // the file still parses, because TryParse allows leading white space.
+            // Text that does not parse leaves the previous width in place.
             if (int.TryParse(this.tbVideoWidth.Text, out width))
             {
                 this.VedioWidth = width;
