@@ -159,20 +159,21 @@ namespace Selbetia.MediaService
                     else if (sLine.Contains("captureX"))
                     {
                         // Assigning Text raises TextChanged, which parses it into CaptureX; a
-                        // non-numeric value throws there.
-                        tbLocationX.Text = sLine.Split(':')[1];
+                        // non-numeric value throws there. Trimmed, so that saving writes it back
+                        // as it was.
+                        tbLocationX.Text = sLine.Split(':')[1].Trim();
                     }
                     else if (sLine.Contains("captureY"))
                     {
-                        tbLocationY.Text = sLine.Split(':')[1];
+                        tbLocationY.Text = sLine.Split(':')[1].Trim();
                     }
                     else if (sLine.Contains("captureCX"))
                     {
-                        tbWidth.Text = sLine.Split(':')[1];
+                        tbWidth.Text = sLine.Split(':')[1].Trim();
                     }
                     else if (sLine.Contains("captureCY"))
                     {
-                        tbHeight.Text = sLine.Split(':')[1];
+                        tbHeight.Text = sLine.Split(':')[1].Trim();
                     }
                 }
                 nLine++;
