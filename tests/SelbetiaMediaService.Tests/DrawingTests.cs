@@ -38,12 +38,17 @@ namespace SelbetiaMediaService.Tests
             Ui.Raise(canvas, "OnKeyPress", new KeyPressEventArgs((char)27));
             Ui.Pump(200);
 
-            using (Bitmap bmp = new Bitmap(Directory.GetFiles(images).Single()))
-            {
-                Color line = bmp.GetPixel(400, 300), off = bmp.GetPixel(400, 320);
-                Assert.True(line.R > 200 && line.G < 60 && line.B < 60, line.ToString());
-                Assert.False(off.R > 200 && off.G < 60, off.ToString());
-            }
+            // Under Mono the toolbox is closed as it leaves the canvas, and its closing saves too.
+            string[] saved = Directory.GetFiles(images);
+            Assert.NotEmpty(saved);
+            foreach (string path in saved)
+                using (Bitmap bmp = new Bitmap(path))
+                {
+                    Assert.Matches(@"^\d{12}\.jpg$", Path.GetFileName(path));
+                    Color line = bmp.GetPixel(400, 300), off = bmp.GetPixel(400, 320);
+                    Assert.True(line.R > 200 && line.G < 60 && line.B < 60, line.ToString());
+                    Assert.False(off.R > 200 && off.G < 60, off.ToString());
+                }
             Assert.False(ToolBoxConfig.IsDrawing);
             Assert.True(canvas.IsDisposed);
             Assert.Equal(Ui.Pixel(Selbetia.MediaService.Properties.Resources.tool_huabi), Ui.Pixel(pen.Image));
