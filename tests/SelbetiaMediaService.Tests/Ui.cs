@@ -64,7 +64,7 @@ namespace SelbetiaMediaService.Tests
 
         public static void Click(Control control) { Raise(control, "OnClick", EventArgs.Empty); }
 
-        /// <summary>Acts on the first open form of type T once it shows, from inside a modal loop.</summary>
+        /// <summary>Acts on the first shown form of that type name, from inside a modal loop.</summary>
         public static void WhenShown(string typeName, Action<Form> action)
         {
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
