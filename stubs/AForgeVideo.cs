@@ -74,7 +74,7 @@ namespace AForge.Video.DirectShow
         {
             if (IsRunning)
                 return;
-            DeviceEntry device = DeviceList.Find(d => d.Category == "VideoInputDevice" && d.Moniker == Source);
+            DeviceEntry device = DeviceList.Find(d => d.Category == FilterCategory.VideoInputDevice && d.Moniker == Source);
             if (device == null)
                 throw new ArgumentException("No video device has this moniker.");
             Bitmap image = new Bitmap(device.SourcePath);
