@@ -395,11 +395,12 @@ namespace Selbetia.MediaService
         }
 
         /// <summary>
-        /// Reports whether any line of the config file contains device as a substring, the edited
-        /// section included. An empty string is contained in every line, so it returns true for any
-        /// file with a line.
+        /// Reports whether a line of the config file outside the edited section contains device as
+        /// a substring; the section runs from its header to its second closing line, as in
+        /// SaveVideoDeviceUi2File. An empty string is contained in every line, so it returns true
+        /// for any file with a line outside the section.
         /// </summary>
-        private static bool CheckIfExist(string device)
+        private static bool CheckIfExist(string device, string sectionName)
         {
             if (device == null)
             {
@@ -408,15 +409,27 @@ namespace Selbetia.MediaService
 
             StreamReader objReader = new StreamReader(FrmSetting._scenesXConfigFileName);
             bool isExist = false;
+            int n = 0;
+            int i = 10000;
+            int k = 0;
 
             while (!objReader.EndOfStream)
             {
                 string str = objReader.ReadLine();
-                if (str.Contains(device))
+                if (!sectionName.Equals("") && str.Contains(sectionName + " : {"))
+                {
+                    i = n;
+                }
+                if (str.Contains("   }") && n > i)
+                {
+                    k++;
+                }
+                if (str.Contains(device) && !(n > i && k < 2))
                 {
                     isExist = true;
                     break;
                 }
+                n++;
             }
             objReader.Close();
 
@@ -431,7 +444,7 @@ namespace Selbetia.MediaService
         /// </summary>
         private void bOK_Click(object sender, EventArgs e)
         {
-            if (CheckIfExist(this.device))
+            if (CheckIfExist(this.device, Para))
             {
                 MessageBox.Show("设备被占用");
                 this.DialogResult = DialogResult.Cancel;

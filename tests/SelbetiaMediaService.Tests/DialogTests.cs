@@ -147,13 +147,24 @@ namespace SelbetiaMediaService.Tests
         }
 
         [Fact]
-        public void VideoDeviceAlreadyInTheFileIsOccupiedAndCancels()
+        public void VideoDeviceKeepsItsOwnCameraOnOkAndRefusesOneThatAnotherSectionHolds()
         {
-            File.WriteAllText(file, File.ReadAllText(file).Replace("device : \n", "device : " + CameraTail + "\n"));
-            string before = File.ReadAllText(file);
-            FrmVideoDevice dialog = Open(new FrmVideoDevice("视频设备"));
+            string text = File.ReadAllText(file);
+            File.WriteAllText(file, text.Replace("device : \n", "device : " + CameraTail + "\n"));
             bool shown = false;
             Ui.WhenShown("MessageBoxForm", box => { shown = true; box.Close(); });
+            FrmVideoDevice dialog = Open(new FrmVideoDevice("视频设备"));
+            Ui.Find<TextBox>(dialog, "tbFPS").Text = "20";
+            Ui.Click(Ui.Find<Button>(dialog, "bOK"));
+            Assert.False(shown);
+            Assert.Contains("          frameInterval : 500000", Section("视频设备"));
+
+            // A later section holds the camera: 设备被占用, the dialog cancels and writes nothing.
+            int start = text.IndexOf("      视频设备 : {"), end = text.IndexOf("      桌面 : {");
+            string other = text.Substring(start, end - start).Replace("视频设备", "摄像头").Replace("device : \n", "device : " + CameraTail + "\n");
+            File.WriteAllText(file, text.Insert(end, other));
+            string before = File.ReadAllText(file);
+            dialog = Open(new FrmVideoDevice("视频设备"));
             Ui.Click(Ui.Find<Button>(dialog, "bOK"));
             Assert.True(shown);
             Assert.Equal(DialogResult.Cancel, dialog.DialogResult);
