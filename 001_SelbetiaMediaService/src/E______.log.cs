@@ -159,8 +159,8 @@ namespace Selbetia.MediaService
                     else if (sLine.Contains("captureX"))
                     {
                         // Assigning Text raises TextChanged, which parses it into CaptureX; a
-                        // non-numeric value throws there. Trimmed, so that saving writes it back
-                        // as it was.
+                        // non-numeric value leaves CaptureX as it was. Trimmed, so that saving
+                        // writes it back as it was.
                         tbLocationX.Text = sLine.Split(':')[1].Trim();
                     }
                     else if (sLine.Contains("captureY"))
@@ -336,22 +336,28 @@ namespace Selbetia.MediaService
 
 		private void tbLocationX_TextChanged(object sender, EventArgs e)
 		{
-			CaptureX = int.Parse(tbLocationX.Text);
+			int value;
+			// Text that does not parse, such as a field cleared to type anew, leaves the previous
+			// value in place.
+			if (int.TryParse(tbLocationX.Text, out value)) CaptureX = value;
 		}
 
 		private void tbLocationY_TextChanged(object sender, EventArgs e)
 		{
-			CaptureY = int.Parse(tbLocationY.Text);
+			int value;
+			if (int.TryParse(tbLocationY.Text, out value)) CaptureY = value;
 		}
 
 		private void tbWidth_TextChanged(object sender, EventArgs e)
 		{
-			CaptureCx = int.Parse(tbWidth.Text);
+			int value;
+			if (int.TryParse(tbWidth.Text, out value)) CaptureCx = value;
 		}
 
 		private void tbHeight_TextChanged(object sender, EventArgs e)
 		{
-			CaptureCy = int.Parse(tbHeight.Text);
+			int value;
+			if (int.TryParse(tbHeight.Text, out value)) CaptureCy = value;
 		}
 
 		protected override void Dispose(bool disposing)

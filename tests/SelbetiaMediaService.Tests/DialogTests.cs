@@ -195,9 +195,13 @@ namespace SelbetiaMediaService.Tests
             Assert.Equal(bounds.X.ToString(), x.Text);
             Assert.Equal(bounds.Width.ToString(), Ui.Find<TextBox>(dialog, "tbWidth").Text);
 
+            // A field cleared to type anew keeps its last number until the new one parses.
+            x.Text = "";
+            Assert.Equal(bounds.X, dialog.CaptureX);
+            x.Text = "25";
             Ui.Click(Ui.Find<Button>(dialog, "bOK"));
             string[] section = Section("桌面");
-            foreach (string line in new[] { "monitor : 1", "regionCapture : 1", "captureX : " + bounds.X, "captureY : " + bounds.Y, "captureCX : " + bounds.Width, "captureCY : " + bounds.Height })
+            foreach (string line in new[] { "monitor : 1", "regionCapture : 1", "captureX : 25", "captureY : " + bounds.Y, "captureCX : " + bounds.Width, "captureCY : " + bounds.Height })
                 Assert.Contains("          " + line, section);
         }
     }
