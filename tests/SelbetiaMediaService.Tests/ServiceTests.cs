@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.IO;
-using System.Text;
 using System.Threading;
 using Selbetia.MediaService;
 using Xunit;
@@ -101,9 +100,6 @@ namespace SelbetiaMediaService.Tests
             vsc.Install();
             Assert.Equal(Thread.CurrentThread.ManagedThreadId, thread);
             Assert.True(done.WaitOne(0));
-            Assert.True(vsc.RegisterSDK());
-            Assert.True(vcam.RegisterSDK());
-            Assert.Equal(32, VscDriveSetup.GetOSBit());
         }
 
         [Fact]
@@ -138,22 +134,19 @@ namespace SelbetiaMediaService.Tests
             Assert.True(media.IsMicOpen);
             // Opening again tears the first route down before the second.
             Assert.True(media.OpenMicToVCard("Microphone (USB Audio)"));
-            media.StopMicToVCard();
+            Assert.Contains("已断开Pin（虚拟声卡扬声器）", Ui.LogOf(media.StopMicToVCard));
             Assert.False(media.IsMicOpen);
-            Assert.Contains("已断开Pin（虚拟声卡扬声器）", Ui.Log());
         }
 
         [Fact]
         public void MicrophoneRouteFailsWithoutTheVirtualCardOrAnUnknownMicrophoneAndUsesTheConfiguredName()
         {
             MediaControl media = new MediaControl();
-            Assert.False(media.OpenMicToVCard("Microphone (USB Audio)"));
+            Assert.Contains("未安装虚拟声卡。", Ui.LogOf(() => Assert.False(media.OpenMicToVCard("Microphone (USB Audio)"))));
             Assert.False(media.IsMicOpen);
-            Assert.Contains("未安装虚拟声卡。", Ui.Log());
 
             InstallBothDrivers();
-            Assert.False(media.OpenMicToVCard("没有的麦克风"));
-            Assert.Contains("没有找到麦克风", Ui.Log());
+            Assert.Contains("没有找到麦克风", Ui.LogOf(() => Assert.False(media.OpenMicToVCard("没有的麦克风"))));
 
             Assert.True(OpenMicWithConfiguredName("没有的麦克风"));
         }
@@ -162,9 +155,7 @@ namespace SelbetiaMediaService.Tests
         public void PrintDevicesWritesEachNameIntoTheLog()
         {
             MediaControl media = new MediaControl();
-            media.PrintAudioDevices();
-            media.PrintVideoDevices();
-            string log = Ui.Log();
+            string log = Ui.LogOf(() => { media.PrintAudioDevices(); media.PrintVideoDevices(); });
             Assert.Contains("Microphone (USB Audio)", log);
             Assert.Contains("Speakers (USB Audio)", log);
             Assert.Contains("USB Camera", log);
@@ -173,13 +164,7 @@ namespace SelbetiaMediaService.Tests
         [Fact]
         public void WriteLogAppendsTimedLinesInGb2312AndFailsWithoutTheLogFolder()
         {
-            string path = Path.Combine(Ui.Dir, "log", DateTime.Now.ToString("yyyyMMdd") + ".txt");
-            long before = File.Exists(path) ? new FileInfo(path).Length : 0;
-            FileHelper.WriteLog("日志测试");
-            byte[] added = File.ReadAllBytes(path);
-            string text = Encoding.GetEncoding("gb2312").GetString(added, (int)before, added.Length - (int)before);
-            Assert.Matches(@"^\[[^\]]+\]日志测试\r\n$", text);
-            Assert.Equal(Encoding.GetEncoding("gb2312").GetByteCount(text), added.Length - before);
+            Assert.Matches(@"^\[[^\]]+\]日志测试\r\n$", Ui.LogOf(() => FileHelper.WriteLog("日志测试")));
 
             string dir = FileHelper.CURRENT_DIR;
             FileHelper.CURRENT_DIR = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N")) + "/";

@@ -64,8 +64,7 @@ namespace SelbetiaMediaService.Tests
 
             toolBox.dummyPressedEvent += (s, e) => { throw new InvalidOperationException("静音失败"); };
             toolBox.dummyPressedEvent += (s, e) => states.Add(e.bPressed);
-            Ui.Click(button);
-            Assert.Contains("FrmToolBox::btnDummy_Click静音失败", Ui.Log());
+            Assert.Contains("FrmToolBox::btnDummy_Click静音失败", Ui.LogOf(() => Ui.Click(button)));
             Assert.Equal(new[] { true, false, true }, states);
         }
 

@@ -83,11 +83,14 @@ namespace SelbetiaMediaService.Tests
 
         public static string Dir { get { return FileHelper.CURRENT_DIR; } }
 
-        /// <summary>Today's log, as FileHelper writes it.</summary>
-        public static string Log()
+        /// <summary>What the call appends to today's log, read in GB2312 as FileHelper writes it.</summary>
+        public static string LogOf(Action call)
         {
             string path = Path.Combine(Dir, "log", DateTime.Now.ToString("yyyyMMdd") + ".txt");
-            return File.Exists(path) ? File.ReadAllText(path, System.Text.Encoding.GetEncoding("gb2312")) : "";
+            long before = File.Exists(path) ? new FileInfo(path).Length : 0;
+            call();
+            byte[] log = File.Exists(path) ? File.ReadAllBytes(path) : new byte[0];
+            return System.Text.Encoding.GetEncoding("gb2312").GetString(log, (int)before, log.Length - (int)before);
         }
 
         /// <summary>Writes the devices list that the stand-ins read.</summary>

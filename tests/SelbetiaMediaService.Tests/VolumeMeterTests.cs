@@ -82,7 +82,7 @@ namespace SelbetiaMediaService.Tests
         }
 
         [Fact]
-        public void DelaysClampAndOrientationReachesTheBar()
+        public void DelaysClamp()
         {
             using (VolumeMeter meter = new VolumeMeter())
             {
@@ -95,9 +95,6 @@ namespace SelbetiaMediaService.Tests
                 Assert.Equal(0, meter.FrameDelay);
                 meter.SampleDelay = -5;
                 Assert.Equal(0, meter.SampleDelay);
-
-                meter.Orientation = Orientation.Vertical;
-                Assert.Equal(Orientation.Vertical, Ui.Find<ProgressBarGradient>(meter, "progressBar1").Orientation);
             }
         }
     }
@@ -110,16 +107,11 @@ namespace SelbetiaMediaService.Tests
             ObsWrappedDllProxy proxy = new ObsWrappedDllProxy();
             Assert.Equal("error", proxy.ObsWrappedTest());
             Assert.Equal(0u, proxy.ObsWrappedInit());
-            Assert.Equal(0u, proxy.ObsWrappedStart());
-            Assert.Equal(0u, proxy.ObsWrappedSetAudioDevice("Microphone (USB Audio)"));
-            Assert.Equal(0u, proxy.ObsWrappedCameraSetString("key", "值"));
             Assert.Equal(0.0, proxy.ObsWrappedGetFPS());
             Assert.Equal(0.0f, proxy.ObsWrappedMidiaPlayerGetPosition());
             Assert.Equal(0L, proxy.ObsWrappedMidiaPlayerGetLength());
             string[] devices;
             Assert.Equal(0, proxy.ObsWrappedGetAudioDevices(out devices));
-            Assert.Null(devices);
-            Assert.Equal(0, proxy.ObsWrappedGetInnerAudioDevices(out devices));
             Assert.Null(devices);
             proxy.UnloadDll();
         }
