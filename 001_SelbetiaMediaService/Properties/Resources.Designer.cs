@@ -1,7 +1,7 @@
 namespace Selbetia.MediaService.Properties
 {
     /// <summary>
-    /// 强类型资源类：the images and the pen cursor of Resources.resx.
+    /// The images and the pen cursor of Resources.resx, strongly typed.
     /// </summary>
     internal class Resources
     {

@@ -7,8 +7,8 @@ using AForge.Video.DirectShow;
 namespace Selbetia.MediaService
 {
     /// <summary>
-    /// 摄像头窗体：a small top-most window with the live picture of the first camera that is not
-    /// the virtual one, listed as FrmVideoDevice lists them.
+    /// A small top-most window with the live picture of the first camera that is not the virtual
+    /// one, listed as FrmVideoDevice lists them.
     /// </summary>
     public class FrmCamera : Form
     {

@@ -3,8 +3,8 @@ namespace Selbetia.MediaService
     public class FrmSetting
     {
         /// <summary>
-        /// 场景配置文件：the scenes file beside the program, whose source sections the scene-source
-        /// dialogs read and write.
+        /// The scenes file beside the program, whose source sections the scene-source dialogs read
+        /// and write.
         /// </summary>
         public static string _scenesXConfigFileName = FileHelper.CURRENT_DIR + "scenes.xconfig";
     }

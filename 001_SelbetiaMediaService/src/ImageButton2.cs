@@ -4,7 +4,7 @@ using System.Windows.Forms;
 namespace Selbetia.MediaService
 {
     /// <summary>
-    /// 图片按钮：draws Image centred, MouseDownImage while the mouse button is held on it.
+    /// Draws Image centred, and MouseDownImage while the mouse button is held on it.
     /// </summary>
     public class ImageButton2 : Control
     {

@@ -7,7 +7,8 @@ namespace Selbetia.MediaService
     static class Program
     {
         /// <summary>
-        /// 启动画笔工具栏：shown at the stored position, as FrmCanvas.ShowToolBox does, until it closes.
+        /// Shows the drawing toolbox at the stored position, as FrmCanvas.ShowToolBox does, until it
+        /// closes.
         /// </summary>
         [STAThread]
         static void Main()

@@ -30,7 +30,7 @@ namespace Selbetia.MediaService
         }
 
         /// <summary>
-        /// 圆角窗体外形：the window's rectangle with rounded corners.
+        /// The window's rectangle with rounded corners.
         /// </summary>
         public static Region SetWindowRegion(int width, int height)
         {

@@ -6,7 +6,7 @@ namespace Discover.Utility
     public class Utils
     {
         /// <summary>
-        /// 屏幕缩放比例：the screen's dpi over 96, so 96 dpi gives 1.
+        /// The screen's dpi over 96, so 96 dpi gives 1.
         /// </summary>
         public static float GetDpi()
         {

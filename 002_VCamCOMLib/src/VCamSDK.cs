@@ -3,7 +3,7 @@ using System.Runtime.InteropServices;
 namespace VCamCOMLib
 {
     /// <summary>
-    /// The coclass interface of VCamSDKClass: `new VCamSDK()` makes the COM object, which is seen
+    /// The coclass interface of VCamSDKClass: new VCamSDK() makes the COM object, which is seen
     /// through IVCamSDK's methods and the events of _IVCamSDKEvents.
     /// </summary>
     [ComImport, Guid("7DA47CCB-2362-48AA-9896-520CBE44EFF7"), CoClass(typeof(VCamSDKClass))]
