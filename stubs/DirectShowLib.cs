@@ -31,7 +31,7 @@ namespace DirectShowLib
     public enum EventCode { Complete = 1, ErrorAbort = 3 }
 
     [Flags]
-    public enum AMSeekingSeekingFlags { NoPositioning = 0, AbsolutePositioning = 1 }
+    public enum AMSeekingSeekingFlags { AbsolutePositioning = 1 }
 
     public class DsLong
     {

@@ -11,7 +11,7 @@ namespace Microsoft.DirectX.DirectSound
     public enum WaveFormatTag { Pcm = 1 }
 
     [Flags]
-    public enum LockFlag { None = 0, FromWriteCursor = 1 }
+    public enum LockFlag { FromWriteCursor = 1 }
 
     public struct WaveFormat
     {
