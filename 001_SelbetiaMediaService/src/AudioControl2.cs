@@ -137,8 +137,8 @@ namespace Selbetia.MediaService {
         public void Play(string soundPath)
         {
             // Stop raises OnAudioComplete, so starting a new file while another plays fires the
-            // completion event for the old one.
-            if (isInitPlay)
+            // completion event for the old one. A graph that a failed Play left is torn down too.
+            if (m_FilterGraph != null)
             {
                 Stop();
             }
@@ -212,7 +212,7 @@ namespace Selbetia.MediaService {
             finally
             {
                 // Cleared on success and on failure alike. A graph that failed mid-build is kept
-                // until the next Stop.
+                // until the next Stop or Play.
                 isPlayProcess = false;
             }
         }
@@ -339,9 +339,11 @@ namespace Selbetia.MediaService {
         {
             if (m_FilterGraph != null)
             {
-                // m_pMC is set only on success, so if Play failed midway this dereference can
-                // throw.
-                m_pMC.Stop();
+                // m_pMC is set only on success; a graph that Play left midway was never run.
+                if (m_pMC != null)
+                {
+                    m_pMC.Stop();
+                }
                 int hr = m_FilterGraph.Disconnect(pPinVSC);
                 if (hr != 0)
                 {

@@ -193,6 +193,15 @@ namespace SelbetiaMediaService.Tests
         }
 
         [Fact]
+        public void SoundFilePlayerStopsTheGraphThatAFailedPlayLeft()
+        {
+            AudioControl2 audio = new AudioControl2(IntPtr.Zero);
+            Assert.Equal("未安装虚拟声卡。", Assert.Throws<Exception>(() => audio.Play(Path.Combine(Ui.Dir, "microphone.wav"))).Message);
+            audio.Stop();
+            Assert.False(audio.IsPlay);
+        }
+
+        [Fact]
         public void ResizeGivesTheAskedSize()
         {
             using (Bitmap source = new Bitmap(64, 48))
