@@ -137,6 +137,7 @@ namespace DirectShowLib
     {
         public readonly List<Pin> Pins = new List<Pin>();
         public long Duration;
+        public bool FileSource;
 
         public Filter(PinDirection direction, Guid category)
         {
@@ -193,7 +194,7 @@ namespace DirectShowLib
             ppFilter = null;
             if (!File.Exists(fileName))
                 return HR.FILE_NOT_FOUND;
-            Filter source = new Filter(PinDirection.Output, Guid.Empty);
+            Filter source = new Filter(PinDirection.Output, Guid.Empty) { FileSource = true };
             WavFile wav = WavFile.TryRead(fileName);
             if (wav != null)
                 source.Duration = wav.Frames * 10000000L / wav.SampleRate;
@@ -241,8 +242,11 @@ namespace DirectShowLib
             return HR.S_OK;
         }
 
-        /// <summary>S_FALSE: the graph is still changing to running.</summary>
-        public int Run() { return HR.S_FALSE; }
+        /// <summary>
+        /// S_FALSE, still changing to running, while a file source has its first data to cue; a
+        /// graph fed only by live capture devices has nothing to cue and runs at once (S_OK).
+        /// </summary>
+        public int Run() { return filters.Exists(f => f is Filter && ((Filter)f).FileSource) ? HR.S_FALSE : HR.S_OK; }
 
         public int Stop() { return HR.S_OK; }
 

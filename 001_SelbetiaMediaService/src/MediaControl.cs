@@ -200,10 +200,9 @@ namespace Selbetia.MediaService
                 if (m_pMC != null)
                 {
                     hr = m_pMC.Run();
-                    // Run returns S_OK (0) when the graph is already running and S_FALSE (1) while
-                    // it is still changing state. Only 1 is treated as success here, so a return
-                    // of 0 leaves isMicOpen false.
-                    if (hr == 1)
+                    // Run returns S_OK (0) when the graph is running and S_FALSE (1) while it is
+                    // still changing state; both mean success, and only an error is negative.
+                    if (hr >= 0)
                     {
                         isMicOpen = true;
                     }
@@ -257,9 +256,11 @@ namespace Selbetia.MediaService
                     audioRendererCategory = null;
                     capGraph = null;
                     isMicOpen = false;
-                    // Forces the runtime wrappers of the dropped COM objects to be collected, so
-                    // the audio devices are released promptly.
+                    // Forces the runtime wrappers of the dropped COM objects to be collected, and
+                    // waits for their finalizers, so the audio devices are released before this
+                    // returns.
                     GC.Collect();
+                    GC.WaitForPendingFinalizers();
                 }
             }
             catch (Exception ex)
