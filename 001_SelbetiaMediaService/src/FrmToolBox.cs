@@ -228,8 +228,12 @@ namespace Selbetia.MediaService
         {
             if (null != frmCam)
             {
+                // Closed as the camera button closes it, so the next press opens the camera again.
+                frmCam.FrmCameraFormClose();
                 frmCam.Close();
                 frmCam = null;
+                isCamOpen = false;
+                btnOpenCam.Image = Properties.Resources.camera_hui;
             }
         }
 

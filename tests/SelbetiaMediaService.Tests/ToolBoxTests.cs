@@ -48,6 +48,16 @@ namespace SelbetiaMediaService.Tests
             Ui.Click(button);
             Assert.False(device.IsRunning);
             Assert.True(camera.IsDisposed);
+
+            // Closed by a caller, the camera stops too, and the button opens it again.
+            Ui.Click(button);
+            camera = Application.OpenForms.OfType<FrmCamera>().Single();
+            device = (VideoCaptureDevice)typeof(FrmCamera).GetField("videoSource", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(camera);
+            toolBox.CloseCamForm();
+            Assert.False(device.IsRunning);
+            Ui.Click(button);
+            Assert.Single(Application.OpenForms.OfType<FrmCamera>());
+            Ui.Click(button);
         }
 
         [Fact]
