@@ -7,7 +7,7 @@ namespace Selbetia.MediaService
     {
 
         /// <summary>
-        /// Raised without a null check, so a handler must be attached before Install is called.
+        /// Raised when Install ends; with no handler attached, Install still runs.
         /// </summary>
         public event InstallComplete OnVCamInstallComplete;
         public void Install()
@@ -15,7 +15,7 @@ namespace Selbetia.MediaService
             if (IsInstalled)
             {
                 e.Status = InstallStatus.Success;
-                OnVCamInstallComplete(this, e);
+                OnVCamInstallComplete?.Invoke(this, e);
             }
             else
             {
@@ -55,7 +55,7 @@ namespace Selbetia.MediaService
                     e.Status = InstallStatus.Failed;
                 }
                 e.Data = returnStr;
-               OnVCamInstallComplete(this, e);
+               OnVCamInstallComplete?.Invoke(this, e);
            
 
         }

@@ -52,7 +52,7 @@ namespace Selbetia.MediaService
             if (IsInstalled)
             {
                 e.Status = InstallStatus.Success;
-                onInstallComplete(this, e);
+                onInstallComplete?.Invoke(this, e);
                 return;
             }
             Thread thread = new Thread(InstallDrive);
@@ -88,7 +88,7 @@ namespace Selbetia.MediaService
                 e.Status = InstallStatus.Failed;
             }
             e.Data = result;
-            onInstallComplete(this, e);
+            onInstallComplete?.Invoke(this, e);
         }
 
         private string cmdPath;

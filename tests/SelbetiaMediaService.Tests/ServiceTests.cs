@@ -95,11 +95,13 @@ namespace SelbetiaMediaService.Tests
             Assert.Equal(InstallStatus.Success, result.Status);
             Assert.True(vcam.IsInstalled);
 
-            // Installed: Success at once, on the caller's thread.
+            // Installed: Success at once, on the caller's thread, told to no one without a handler.
             done.Reset();
             vsc.Install();
             Assert.Equal(Thread.CurrentThread.ManagedThreadId, thread);
             Assert.True(done.WaitOne(0));
+            new VscDriveSetup().Install();
+            new VCamDriveSetup().Install();
         }
 
         [Fact]
