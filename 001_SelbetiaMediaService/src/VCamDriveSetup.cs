@@ -168,40 +168,42 @@ namespace Selbetia.MediaService
                 // arguments are appended after the closing quote and already begin with a space.
                 cmd = string.Format("\"{0}\"{1}", cmdPath, cmd);
                 //实例一个Process类，启动一个独立进程
-                System.Diagnostics.Process p = new System.Diagnostics.Process();
+                using (System.Diagnostics.Process p = new System.Diagnostics.Process())
+                {
 
-                //文件名
-                p.StartInfo.FileName = "cmd.exe";
-                //是否使用操作系统shell启动
-                p.StartInfo.UseShellExecute = false;
-                // 接受来自调用程序的输入信息 
-                p.StartInfo.RedirectStandardInput = true;
+                    //文件名
+                    p.StartInfo.FileName = "cmd.exe";
+                    //是否使用操作系统shell启动
+                    p.StartInfo.UseShellExecute = false;
+                    // 接受来自调用程序的输入信息 
+                    p.StartInfo.RedirectStandardInput = true;
 
-                //由调用程序获取输出信息
-                p.StartInfo.RedirectStandardOutput = true;
-                //重定向标准错误输出
-                p.StartInfo.RedirectStandardError = false;
-                //显式的隐藏cmd
-                p.StartInfo.CreateNoWindow = true;
+                    //由调用程序获取输出信息
+                    p.StartInfo.RedirectStandardOutput = true;
+                    //重定向标准错误输出
+                    p.StartInfo.RedirectStandardError = false;
+                    //显式的隐藏cmd
+                    p.StartInfo.CreateNoWindow = true;
 
-                //启动程序
-                p.Start();
+                    //启动程序
+                    p.Start();
 
-                //向CMD窗口发送输入信息
-                p.StandardInput.WriteLine(cmd);
+                    //向CMD窗口发送输入信息
+                    p.StandardInput.WriteLine(cmd);
 
-                // Without this "exit" line the cmd.exe process keeps waiting for input, so
-                // ReadToEnd below never returns and WaitForExit blocks forever.
-                p.StandardInput.WriteLine("exit");
-                FileHelper.WriteLog(cmd);
+                    // Without this "exit" line the cmd.exe process keeps waiting for input, so
+                    // ReadToEnd below never returns and WaitForExit blocks forever.
+                    p.StandardInput.WriteLine("exit");
+                    FileHelper.WriteLog(cmd);
 
-                //CMD窗口的输出信息赋给strOuput字符串
-                string strOuput = p.StandardOutput.ReadToEnd();
-                //一直等到cmd窗口发出EXIT命令，进程才结束 
-                p.WaitForExit();
-                sw.Stop();
-                FileHelper.WriteLog("执行时间：" + sw.ElapsedMilliseconds + " ms");
-                return strOuput;
+                    //CMD窗口的输出信息赋给strOuput字符串
+                    string strOuput = p.StandardOutput.ReadToEnd();
+                    //一直等到cmd窗口发出EXIT命令，进程才结束 
+                    p.WaitForExit();
+                    sw.Stop();
+                    FileHelper.WriteLog("执行时间：" + sw.ElapsedMilliseconds + " ms");
+                    return strOuput;
+                }
             }
             catch (Exception e)
             {

@@ -184,30 +184,33 @@ namespace Selbetia.MediaService
                 // The path is quoted so a directory with spaces stays one token, e.g. "C:\My
                 // App\devcon.exe" install ...
                 cmd = string.Format("\"{0}\"{1}", cmdPath, cmd);
-                Process proc = new Process();
-                proc.StartInfo.FileName = "cmd.exe";
-                proc.StartInfo.UseShellExecute = false;
-                proc.StartInfo.RedirectStandardInput = true;
-                proc.StartInfo.RedirectStandardOutput = true;
-                proc.StartInfo.RedirectStandardError = false;
-                proc.StartInfo.CreateNoWindow = true;
-                proc.Start();
+                // Disposed on every path, with its handles and redirected streams.
+                using (Process proc = new Process())
+                {
+                    proc.StartInfo.FileName = "cmd.exe";
+                    proc.StartInfo.UseShellExecute = false;
+                    proc.StartInfo.RedirectStandardInput = true;
+                    proc.StartInfo.RedirectStandardOutput = true;
+                    proc.StartInfo.RedirectStandardError = false;
+                    proc.StartInfo.CreateNoWindow = true;
+                    proc.Start();
 
-                //在cmd窗口中输入命令
-                proc.StandardInput.WriteLine(cmd);
-                // Sending exit makes cmd.exe end after the command, otherwise ReadToEnd would
-                // block waiting for the stream to close.
-                proc.StandardInput.WriteLine("exit");
-                FileHelper.WriteLog(cmd);
-                // Output is read fully before WaitForExit so a full pipe buffer cannot stall the
-                // child while we wait on it.
-                string retVal = proc.StandardOutput.ReadToEnd();
+                    //在cmd窗口中输入命令
+                    proc.StandardInput.WriteLine(cmd);
+                    // Sending exit makes cmd.exe end after the command, otherwise ReadToEnd would
+                    // block waiting for the stream to close.
+                    proc.StandardInput.WriteLine("exit");
+                    FileHelper.WriteLog(cmd);
+                    // Output is read fully before WaitForExit so a full pipe buffer cannot stall the
+                    // child while we wait on it.
+                    string retVal = proc.StandardOutput.ReadToEnd();
 
-                proc.WaitForExit();
-                stopwatch.Stop();
-                FileHelper.WriteLog("执行时间：" + stopwatch.ElapsedMilliseconds + " ms");
+                    proc.WaitForExit();
+                    stopwatch.Stop();
+                    FileHelper.WriteLog("执行时间：" + stopwatch.ElapsedMilliseconds + " ms");
 
-                return retVal;
+                    return retVal;
+                }
             }
             catch (Exception ex)
             {
