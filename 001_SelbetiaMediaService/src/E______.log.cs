@@ -125,10 +125,10 @@ namespace Selbetia.MediaService
                 {
                     if (sLine.Contains("monitor"))
                     {
-                        // The file value is 1-based and must lie between 1 and the number of
-                        // monitors, or SelectedIndex throws. Split keeps the leading space, which
-                        // int.Parse accepts.
-                        cbMonitor.SelectedIndex = int.Parse(sLine.Split(':')[1]) - 1;
+                        // The file value is 1-based; a monitor no longer attached falls back
+                        // to the first. Split keeps the leading space, which int.Parse accepts.
+                        int monitor = int.Parse(sLine.Split(':')[1]);
+                        cbMonitor.SelectedIndex = (monitor >= 1 && monitor <= screenNumber) ? monitor - 1 : 0;
                     }
                     else if (sLine.Contains("regionCapture"))
                     {

@@ -174,7 +174,8 @@ namespace SelbetiaMediaService.Tests
         [Fact]
         public void DesktopShowsTheSectionTakesTheSelectedAreaOnEnterAndOkWritesIt()
         {
-            File.WriteAllText(file, File.ReadAllText(file).Replace("regionCapture : 0", "regionCapture : 1").Replace("captureX : 0", "captureX : 10"));
+            // A saved monitor that is no longer attached shows, and is saved as, the first.
+            File.WriteAllText(file, File.ReadAllText(file).Replace("monitor : 1", "monitor : 9").Replace("regionCapture : 0", "regionCapture : 1").Replace("captureX : 0", "captureX : 10"));
             FrmDesktop dialog = Open(new FrmDesktop("桌面"));
             TextBox x = Ui.Find<TextBox>(dialog, "tbLocationX");
             Assert.True(Ui.Find<CheckBox>(dialog, "cbArea").Checked);
