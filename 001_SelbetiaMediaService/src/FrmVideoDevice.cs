@@ -397,8 +397,7 @@ namespace Selbetia.MediaService
         /// <summary>
         /// Reports whether a line of the config file outside the edited section contains device as
         /// a substring; the section runs from its header to its second closing line, as in
-        /// SaveVideoDeviceUi2File. An empty string is contained in every line, so it returns true
-        /// for any file with a line outside the section.
+        /// SaveVideoDeviceUi2File. An empty device, with no camera listed, is held nowhere.
         /// </summary>
         private static bool CheckIfExist(string device, string sectionName)
         {
@@ -424,7 +423,7 @@ namespace Selbetia.MediaService
                 {
                     k++;
                 }
-                if (str.Contains(device) && !(n > i && k < 2))
+                if (device.Length > 0 && str.Contains(device) && !(n > i && k < 2))
                 {
                     isExist = true;
                     break;

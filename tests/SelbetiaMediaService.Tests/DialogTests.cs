@@ -169,6 +169,19 @@ namespace SelbetiaMediaService.Tests
             Assert.True(shown);
             Assert.Equal(DialogResult.Cancel, dialog.DialogResult);
             Assert.Equal(before, File.ReadAllText(file));
+
+            // With no camera listed (没有找到视频设备 at opening), no camera is held and OK saves.
+            Ui.Devices(Ui.Microphone);
+            File.WriteAllText(file, text);
+            Ui.WhenShown("MessageBoxForm", box => box.Close());
+            dialog = Open(new FrmVideoDevice("视频设备"));
+            shown = false;
+            Ui.WhenShown("MessageBoxForm", box => { shown = true; box.Close(); });
+            Ui.Find<TextBox>(dialog, "tbFPS").Text = "20";
+            Ui.Click(Ui.Find<Button>(dialog, "bOK"));
+            Ui.Pump(200);
+            Assert.False(shown);
+            Assert.Contains("          frameInterval : 500000", Section("视频设备"));
         }
 
         [Fact]
