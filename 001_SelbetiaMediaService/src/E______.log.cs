@@ -118,67 +118,73 @@ namespace Selbetia.MediaService
             sr = new StreamReader(FrmSetting._scenesXConfigFileName);
             nLine = 0;
             sr.BaseStream.Seek(0, SeekOrigin.Begin);
-            while (false == sr.EndOfStream)
+            try
             {
-                string sLine = sr.ReadLine();
-                if (nLine > startLine && nLine < finishLine)
+                while (false == sr.EndOfStream)
                 {
-                    if (sLine.Contains("monitor"))
+                    string sLine = sr.ReadLine();
+                    if (nLine > startLine && nLine < finishLine)
                     {
-                        // The file value is 1-based; a monitor no longer attached falls back
-                        // to the first. Split keeps the leading space, which int.Parse accepts.
-                        int monitor = int.Parse(sLine.Split(':')[1]);
-                        cbMonitor.SelectedIndex = (monitor >= 1 && monitor <= screenNumber) ? monitor - 1 : 0;
-                    }
-                    else if (sLine.Contains("regionCapture"))
-                    {
-                        int chk = int.Parse(sLine.Split(':')[1]);
-                        if (chk == 1)
+                        if (sLine.Contains("monitor"))
                         {
-                            // Checked raises cbArea_CheckedChanged only when the value actually
-                            // changes, so the Enabled states are also set here directly.
-                            cbArea.Checked = true;
-
-                            tbLocationX.Enabled = true;
-                            tbLocationY.Enabled = true;
-                            tbWidth.Enabled = true;
-                            tbHeight.Enabled = true;
-                            bSelectArea.Enabled = true;
+                            // The file value is 1-based; a monitor no longer attached falls back
+                            // to the first. Split keeps the leading space, which int.Parse accepts.
+                            int monitor = int.Parse(sLine.Split(':')[1]);
+                            cbMonitor.SelectedIndex = (monitor >= 1 && monitor <= screenNumber) ? monitor - 1 : 0;
                         }
-                        else
+                        else if (sLine.Contains("regionCapture"))
                         {
-                            cbArea.Checked = false;
+                            int chk = int.Parse(sLine.Split(':')[1]);
+                            if (chk == 1)
+                            {
+                                // Checked raises cbArea_CheckedChanged only when the value actually
+                                // changes, so the Enabled states are also set here directly.
+                                cbArea.Checked = true;
 
-                            tbLocationX.Enabled = false;
-                            tbLocationY.Enabled = false;
-                            tbWidth.Enabled = false;
-                            tbHeight.Enabled = false;
-                            bSelectArea.Enabled = false;
+                                tbLocationX.Enabled = true;
+                                tbLocationY.Enabled = true;
+                                tbWidth.Enabled = true;
+                                tbHeight.Enabled = true;
+                                bSelectArea.Enabled = true;
+                            }
+                            else
+                            {
+                                cbArea.Checked = false;
+
+                                tbLocationX.Enabled = false;
+                                tbLocationY.Enabled = false;
+                                tbWidth.Enabled = false;
+                                tbHeight.Enabled = false;
+                                bSelectArea.Enabled = false;
+                            }
+                        }
+                        else if (sLine.Contains("captureX"))
+                        {
+                            // Assigning Text raises TextChanged, which parses it into CaptureX; a
+                            // non-numeric value leaves CaptureX as it was. Trimmed, so that saving
+                            // writes it back as it was.
+                            tbLocationX.Text = sLine.Split(':')[1].Trim();
+                        }
+                        else if (sLine.Contains("captureY"))
+                        {
+                            tbLocationY.Text = sLine.Split(':')[1].Trim();
+                        }
+                        else if (sLine.Contains("captureCX"))
+                        {
+                            tbWidth.Text = sLine.Split(':')[1].Trim();
+                        }
+                        else if (sLine.Contains("captureCY"))
+                        {
+                            tbHeight.Text = sLine.Split(':')[1].Trim();
                         }
                     }
-                    else if (sLine.Contains("captureX"))
-                    {
-                        // Assigning Text raises TextChanged, which parses it into CaptureX; a
-                        // non-numeric value leaves CaptureX as it was. Trimmed, so that saving
-                        // writes it back as it was.
-                        tbLocationX.Text = sLine.Split(':')[1].Trim();
-                    }
-                    else if (sLine.Contains("captureY"))
-                    {
-                        tbLocationY.Text = sLine.Split(':')[1].Trim();
-                    }
-                    else if (sLine.Contains("captureCX"))
-                    {
-                        tbWidth.Text = sLine.Split(':')[1].Trim();
-                    }
-                    else if (sLine.Contains("captureCY"))
-                    {
-                        tbHeight.Text = sLine.Split(':')[1].Trim();
-                    }
+                    nLine++;
                 }
-                nLine++;
             }
-            sr.Close();
+            finally
+            {
+                sr.Close();
+            }
         }
 
         /// <summary>

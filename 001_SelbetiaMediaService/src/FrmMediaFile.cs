@@ -77,55 +77,61 @@ namespace Selbetia.MediaService
             line = 0;
             sr.BaseStream.Seek(0, SeekOrigin.Begin);
 
-            while (!sr.EndOfStream)
+            try
             {
-                string fileStr = sr.ReadLine();
-                // Both bounds are exclusive, so the header and the closing line are never parsed
-                // as keys.
-                if ((line > mediaLine) && (line < startLine))
+                while (!sr.EndOfStream)
                 {
-                    if (fileStr.Contains(@"width :"))
+                    string fileStr = sr.ReadLine();
+                    // Both bounds are exclusive, so the header and the closing line are never parsed
+                    // as keys.
+                    if ((line > mediaLine) && (line < startLine))
                     {
-                        // Only the text between the first and second colon is kept, trimmed. For
-                        // example, "width : 640" gives "640".
-                        tbVideoWidth.Text = fileStr.Split(':')[1].Trim();
+                        if (fileStr.Contains(@"width :"))
+                        {
+                            // Only the text between the first and second colon is kept, trimmed. For
+                            // example, "width : 640" gives "640".
+                            tbVideoWidth.Text = fileStr.Split(':')[1].Trim();
+                        }
+                        else if (fileStr.Contains(@"height :"))
+                        {
+                            tbVideoHeight.Text = fileStr.Split(':')[1].Trim();
+                        }
+                        else if (fileStr.Contains(@"volume :"))
+                        {
+                            // int.Parse accepts the leading space. A value outside the track bar's 0
+                            // to 100 range throws when it is assigned.
+                            trackBar1.Value = int.Parse(fileStr.Split(':')[1]);
+                        }
+                        else if (fileStr.Contains(@"isStretching :"))
+                        {
+                            int isStretch = int.Parse(fileStr.Split(':')[1]);
+                            cbStretch.Checked = (isStretch == 1) ? true : false;
+                        }
+                        else if (fileStr.Contains(@"deinterlacing : "))
+                        {
+                            cbDeinterlacing.Text = fileStr.Split(':')[1].Trim();
+                        }
+                        else if (fileStr.Contains(@"isPlaylistLooping :"))
+                        {
+                            int isPlayLoop = int.Parse(fileStr.Split(':')[1]);
+                            cbPlayLoop.Checked = (isPlayLoop == 1) ? true : false;
+                        }
+                        else if (fileStr.Contains(@"playlist :"))
+                        {
+                            // This splits on " : " rather than ':' so paths keep their drive colon.
+                            // For example, "playlist : C:\a.mp4" gives "C:\a.mp4", where Split(':')
+                            // would give " C".
+                            listBox1.Items.Add(fileStr.Split(new string[] { @" : " }, StringSplitOptions.None)[1]);
+                            playList.Add(fileStr.Split(new string[] { @" : " }, StringSplitOptions.None)[1]);
+                        }
                     }
-                    else if (fileStr.Contains(@"height :"))
-                    {
-                        tbVideoHeight.Text = fileStr.Split(':')[1].Trim();
-                    }
-                    else if (fileStr.Contains(@"volume :"))
-                    {
-                        // int.Parse accepts the leading space. A value outside the track bar's 0
-                        // to 100 range throws when it is assigned.
-                        trackBar1.Value = int.Parse(fileStr.Split(':')[1]);
-                    }
-                    else if (fileStr.Contains(@"isStretching :"))
-                    {
-                        int isStretch = int.Parse(fileStr.Split(':')[1]);
-                        cbStretch.Checked = (isStretch == 1) ? true : false;
-                    }
-                    else if (fileStr.Contains(@"deinterlacing : "))
-                    {
-                        cbDeinterlacing.Text = fileStr.Split(':')[1].Trim();
-                    }
-                    else if (fileStr.Contains(@"isPlaylistLooping :"))
-                    {
-                        int isPlayLoop = int.Parse(fileStr.Split(':')[1]);
-                        cbPlayLoop.Checked = (isPlayLoop == 1) ? true : false;
-                    }
-                    else if (fileStr.Contains(@"playlist :"))
-                    {
-                        // This splits on " : " rather than ':' so paths keep their drive colon.
-                        // For example, "playlist : C:\a.mp4" gives "C:\a.mp4", where Split(':')
-                        // would give " C".
-                        listBox1.Items.Add(fileStr.Split(new string[] { @" : " }, StringSplitOptions.None)[1]);
-                        playList.Add(fileStr.Split(new string[] { @" : " }, StringSplitOptions.None)[1]);
-                    }
+                    line += 1;
                 }
-                line += 1;
             }
-            sr.Close();
+            finally
+            {
+                sr.Close();
+            }
         }
 
         /// <summary>

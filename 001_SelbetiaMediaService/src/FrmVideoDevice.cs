@@ -99,80 +99,86 @@ namespace Selbetia.MediaService
             objReader.BaseStream.Seek(0, SeekOrigin.Begin);
             string resWidth = "";
             string resHeight = "";
-            while (!objReader.EndOfStream)
+            try
             {
-                string str = objReader.ReadLine();
-                // Key tests are case-sensitive, so "device :" does not match "audioDevice :" and
-                // "deviceID :" does not match "audioDeviceID :".
-                if (n > i && n < j && !str.Contains("device :"))
+                while (!objReader.EndOfStream)
                 {
-                    if (str.Contains("deviceName :"))
+                    string str = objReader.ReadLine();
+                    // Key tests are case-sensitive, so "device :" does not match "audioDevice :" and
+                    // "deviceID :" does not match "audioDeviceID :".
+                    if (n > i && n < j && !str.Contains("device :"))
                     {
-                        // The value is the text between the first and second colon, trimmed so
-                        // that it matches the listed name.
-                        this.cbVideoDevice.Text = str.Split(':')[1].Trim();
-                    }
-                    else if (str.Contains("deviceID :"))
-                    {
-                    }
-                    else if (str.Contains("flipImage :"))
-                    {
-                        // int.Parse throws on a non-numeric value; only 1 counts as checked.
-                        int flipImageTF = int.Parse(str.Split(':')[1]);
-                        this.cbFlipV.Checked = (flipImageTF == 1);   
-                    }
-                    else if (str.Contains("flipImageHorizontal :"))
-                    {
-                        int flipImageHorizontalTF = int.Parse(str.Split(':')[1]);
-                        this.cbFlipH.Checked = (flipImageHorizontalTF == 1);
-                    }
-                    else if (str.Contains("customResolution :"))
-                    {
-                        int customResolutionF = int.Parse(str.Split(':')[1]);
-                        // Setting Checked raises cbCustomResolution_CheckedChanged, which enables
-                        // cbResolution and sets customResolution.
-                        this.cbCustomResolution.Checked = (customResolutionF == 1);
-                    }
-                    else if (str.Contains("resolutionWidth :"))
-                    {
-                        resWidth = str.Split(':')[1].Trim();
-                    }
-                    else if (str.Contains("resolutionHeight :"))
-                    {
-                        resHeight = str.Split(':')[1].Trim();
-                        // Needs the width line to come before the height line, otherwise resWidth
-                        // is still empty here. A listed resolution selects its item, whose
-                        // handler sets resolutionWidth and resolutionHeight.
-                        this.cbResolution.Text = resWidth + "x" + resHeight;
-                    }
-                    else if (str.Contains("frameInterval :"))
-                    {
-                        int frameIntervalSetValue = int.Parse(str.Split(':')[1]);
-                        // Back to frames per second by integer division: 333333 gives 30. A stored
-                        // 0 throws DivideByZeroException.
-                        this.tbFPS.Text = (10000000 / frameIntervalSetValue).ToString();
-                    }
-                    else if (str.Contains("audioDevice :"))
-                    {
+                        if (str.Contains("deviceName :"))
+                        {
+                            // The value is the text between the first and second colon, trimmed so
+                            // that it matches the listed name.
+                            this.cbVideoDevice.Text = str.Split(':')[1].Trim();
+                        }
+                        else if (str.Contains("deviceID :"))
+                        {
+                        }
+                        else if (str.Contains("flipImage :"))
+                        {
+                            // int.Parse throws on a non-numeric value; only 1 counts as checked.
+                            int flipImageTF = int.Parse(str.Split(':')[1]);
+                            this.cbFlipV.Checked = (flipImageTF == 1);   
+                        }
+                        else if (str.Contains("flipImageHorizontal :"))
+                        {
+                            int flipImageHorizontalTF = int.Parse(str.Split(':')[1]);
+                            this.cbFlipH.Checked = (flipImageHorizontalTF == 1);
+                        }
+                        else if (str.Contains("customResolution :"))
+                        {
+                            int customResolutionF = int.Parse(str.Split(':')[1]);
+                            // Setting Checked raises cbCustomResolution_CheckedChanged, which enables
+                            // cbResolution and sets customResolution.
+                            this.cbCustomResolution.Checked = (customResolutionF == 1);
+                        }
+                        else if (str.Contains("resolutionWidth :"))
+                        {
+                            resWidth = str.Split(':')[1].Trim();
+                        }
+                        else if (str.Contains("resolutionHeight :"))
+                        {
+                            resHeight = str.Split(':')[1].Trim();
+                            // Needs the width line to come before the height line, otherwise resWidth
+                            // is still empty here. A listed resolution selects its item, whose
+                            // handler sets resolutionWidth and resolutionHeight.
+                            this.cbResolution.Text = resWidth + "x" + resHeight;
+                        }
+                        else if (str.Contains("frameInterval :"))
+                        {
+                            int frameIntervalSetValue = int.Parse(str.Split(':')[1]);
+                            // Back to frames per second by integer division: 333333 gives 30. A stored
+                            // 0 throws DivideByZeroException.
+                            this.tbFPS.Text = (10000000 / frameIntervalSetValue).ToString();
+                        }
+                        else if (str.Contains("audioDevice :"))
+                        {
                         
+                        }
+                        else if (str.Contains("audioDeviceName :"))
+                        {
+                            this.cbAudioInputDevice.Text = str.Split(':')[1].Trim();
+                        }
+                        else if (str.Contains("audioDeviceID :"))
+                        {
+                        }
+                        else if (str.Contains("usePreferredType :"))
+                        {
+                        }
+                        else if (str.Contains("preferredType :"))
+                        {
+                        }
                     }
-                    else if (str.Contains("audioDeviceName :"))
-                    {
-                        this.cbAudioInputDevice.Text = str.Split(':')[1].Trim();
-                    }
-                    else if (str.Contains("audioDeviceID :"))
-                    {
-                    }
-                    else if (str.Contains("usePreferredType :"))
-                    {
-                    }
-                    else if (str.Contains("preferredType :"))
-                    {
-                    }
+                    n++;
                 }
-                n++;
             }
-            objReader.Close();
+            finally
+            {
+                objReader.Close();
+            }
         }
         private void InitVideoList()
         {
