@@ -333,6 +333,7 @@ namespace Selbetia.MediaService
 				tbWidth.Text = selectForm.OutputWidth.ToString();
 				tbHeight.Text = selectForm.OutputHeight.ToString();
 			}
+			selectForm.Dispose();
 		}
 
 		private void cbMonitor_SelectedIndexChanged(object sender, EventArgs e)
@@ -913,9 +914,10 @@ namespace Selbetia.MediaService
 			{
 				int lparam = m.LParam.ToInt32();
 				// WM_NCHITTEST carries the cursor's screen position in lParam: the low 16 bits are
-				// x and the bits shifted down by 16 are y. The point is converted to client
-				// coordinates before testing.
-				Point point = new Point(lparam & 0xFFFF, m.LParam.ToInt32() >> 16);
+				// x and the bits shifted down by 16 are y, both signed, as left of or above the
+				// primary monitor they are negative. The point is converted to client coordinates
+				// before testing.
+				Point point = new Point((short)(lparam & 0xFFFF), m.LParam.ToInt32() >> 16);
 				point = PointToClient(point);
 				if (point.Y > cBorder && point.Y < base.Height - cBorder && point.X > cBorder && point.X < base.Width - cBorder)
 				{
