@@ -24,19 +24,19 @@ namespace Selbetia.MediaService
         public static extern int GetLastError();
 
         [DllImport("Kernel32")]
-        public static extern int GetProcAddress(int handle, String funcname);
+        public static extern IntPtr GetProcAddress(IntPtr handle, String funcname);
 
         [DllImport("Kernel32")]
-        public static extern int LoadLibrary(String funcname);
+        public static extern IntPtr LoadLibrary(String funcname);
 
         [DllImport("Kernel32")]
-        public static extern int FreeLibrary(int handle);
+        public static extern int FreeLibrary(IntPtr handle);
         
         /// <summary>
         /// A value of 0 means no module is loaded. Every wrapper checks it together with its own
-        /// delegate before calling native code.
+        /// delegate before calling native code. Held as a long, so a 64-bit handle stays whole.
         /// </summary>
-        private int _mHModule;
+        private long _mHModule;
 
         /// <summary>
         /// None of these delegates carries a calling-convention attribute, so each export must use
@@ -188,16 +188,16 @@ namespace Selbetia.MediaService
         /// the export is absent, and that null disables the matching wrapper instead of failing the
         /// whole load.
         /// </summary>
-        private static Delegate GetAddress(int dllModule, string functionname, Type t)
+        private static Delegate GetAddress(long dllModule, string functionname, Type t)
         {
-            int address = GetProcAddress(dllModule, functionname);
+            IntPtr address = GetProcAddress(new IntPtr(dllModule), functionname);
 
-            if (address == 0)
+            if (address == IntPtr.Zero)
             {
                 return null;
             }
 
-            return Marshal.GetDelegateForFunctionPointer(new System.IntPtr(address), t);
+            return Marshal.GetDelegateForFunctionPointer(address, t);
         }
 
 
@@ -265,13 +265,14 @@ namespace Selbetia.MediaService
 
         /// <summary>
         /// Returns false only when the module itself cannot be loaded, and in that case no export
-        /// is bound. A second call replaces the handle and rebinds every export from the new
-        /// module.
+        /// is bound. A second call frees the module loaded before and rebinds every export from
+        /// the new one.
         /// </summary>
         public bool LoadDll(string strdllname)
         {
+            UnloadDll();
             // Load the library
-            _mHModule = LoadLibrary(strdllname);
+            _mHModule = LoadLibrary(strdllname).ToInt64();
 
             if (0 == _mHModule)
             {
@@ -344,13 +345,14 @@ namespace Selbetia.MediaService
         }
 
         /// <summary>
-        /// Resets the handle to 0. From then on, every wrapper takes its fallback path, even though
-        /// the delegates stay assigned.
+        /// Frees the module and resets the handle to 0. From then on, every wrapper takes its
+        /// fallback path, even though the delegates stay assigned.
         /// </summary>
         public void UnloadDll()
         {
             if (0 != _mHModule)
             {
+                FreeLibrary(new IntPtr(_mHModule));
                 _mHModule = 0;
             }
 
@@ -572,8 +574,8 @@ namespace Selbetia.MediaService
 
         /// <summary>
         /// Unlike the other string setters, which go through default delegate string marshalling
-        /// (ANSI), key and value are encoded here as UTF-16 byte arrays. Encoding.GetBytes throws
-        /// on a null key or value.
+        /// (ANSI), key and value are encoded here as UTF-16 byte arrays, each ended by a null
+        /// character; a null key or value is sent as an empty string.
         /// </summary>
         public uint ObsWrappedCameraSetString(string key, string value)
         {
@@ -581,8 +583,8 @@ namespace Selbetia.MediaService
             {
                 System.Text.Encoding unicode = System.Text.Encoding.Unicode;
 
-                byte[] b_key = unicode.GetBytes(key);
-                byte[] b_value = unicode.GetBytes(value);
+                byte[] b_key = unicode.GetBytes(key + "\0");
+                byte[] b_value = unicode.GetBytes(value + "\0");
 
 
                 return (_dllObsWrappedCameraSetString(b_key, b_value));
@@ -632,8 +634,8 @@ namespace Selbetia.MediaService
                 
                 System.Text.Encoding unicode = System.Text.Encoding.Unicode;
                 // The bytes are passed without any marshalling conversion, so the native side
-                // receives UTF-16 and not ANSI.
-                byte[] b_deviceName = unicode.GetBytes(outdevicesname);
+                // receives UTF-16 and not ANSI, ended by a null character.
+                byte[] b_deviceName = unicode.GetBytes(outdevicesname + "\0");
 
 
                 return (_dllObsWrappedSetAudioDevice(b_deviceName));
