@@ -180,8 +180,11 @@ namespace Selbetia.MediaService {
             // allocate bytes array
             int bitmapBytes = width * height * 3;
             byte[] rBytes = new byte[bitmapBytes];
-            // copy the values
-            Marshal.Copy(ptr, rBytes, 0, bitmapBytes);
+            // copy the values row by row: each locked row is padded to its Stride, a multiple of
+            // four bytes
+            for (int row = 0; row < height; row++) {
+                Marshal.Copy(ptr + row * rectData.Stride, rBytes, row * width * 3, width * 3);
+            }
             // unlock
             bmp0.UnlockBits(rectData);
             // 输出到虚拟摄像头
