@@ -55,7 +55,7 @@ namespace Microsoft.DirectX.DirectSound
         }
     }
 
-    public class Capture
+    public class Capture : IDisposable
     {
         internal readonly WavFile Source;
 
@@ -66,6 +66,9 @@ namespace Microsoft.DirectX.DirectSound
                 throw new ArgumentException("No capture device has this driver Guid.", "driverGuid");
             Source = WavFile.TryRead(device.SourcePath);
         }
+
+        /// <summary>The device is the list's line and its WAV, read whole: nothing stays open.</summary>
+        public void Dispose() { }
     }
 
     public class CaptureBuffer : IDisposable

@@ -40,6 +40,7 @@ namespace User.DirectX.DirectSound {
         private int frameDelay = 10;		// how long to show each graphic frame
         private bool autoStart = true;
 
+        private Capture capture;	// the device the buffer captures from
         private CaptureBuffer buffer;	// points to all the sampled data
         private Thread liveVolumeThread;	// reads in data to play, and animates
 
@@ -123,7 +124,7 @@ namespace User.DirectX.DirectSound {
         #region Borders
         public BorderStyle BorderStyle {
             get { return progressBar1.BorderStyle; }
-            set { progressBar1.BorderStyle = BorderStyle.None; }
+            set { progressBar1.BorderStyle = value; }
         }
         #endregion
         #region Devices
@@ -182,10 +183,10 @@ namespace User.DirectX.DirectSound {
             }
         }
         public void Start() {
-            // Ensures at most one buffer and one worker thread exist at a time.
+            // Ensures at most one capture device, buffer and worker thread exist at a time.
             Stop();
             if (deviceIndex != -1) {
-                Capture capture = new Capture(audioDevices[deviceIndex].DriverGuid);
+                capture = new Capture(audioDevices[deviceIndex].DriverGuid);
 
                 CaptureBufferDescription captureBufferDescription =
                     new CaptureBufferDescription();
@@ -223,6 +224,10 @@ namespace User.DirectX.DirectSound {
                     buffer.Stop();
                 buffer.Dispose();
                 buffer = null;
+            }
+            if (capture != null) {
+                capture.Dispose();
+                capture = null;
             }
         }
         #region Sample and Frame delay
