@@ -14,8 +14,8 @@ namespace Selbetia.MediaService
         {
             if (IsInstalled)
             {
-                e.Status = InstallStatus.Success;
-                OnVCamInstallComplete?.Invoke(this, e);
+                eventArgs.Status = InstallStatus.Success;
+                OnVCamInstallComplete?.Invoke(this, eventArgs);
             }
             else
             {
@@ -41,21 +41,21 @@ namespace Selbetia.MediaService
             }
             // Success is judged only by this text appearing in devcon's captured stdout; any other
             // output, including an empty string, counts as Failed. The raw output is kept in
-            // e.Data.
+            // eventArgs.Data.
             string returnStr = ExecCommand(" install vcam\\driver\\VCam_WDM.inf VCam_WDM");
             
             //使用"已安装驱动"来判断安装是否成功
                 if(returnStr.IndexOf("Drivers installed successfully.") > -1)
                 {
                     
-                    e.Status = InstallStatus.Success;
+                    eventArgs.Status = InstallStatus.Success;
                 }
                 else
                 {
-                    e.Status = InstallStatus.Failed;
+                    eventArgs.Status = InstallStatus.Failed;
                 }
-                e.Data = returnStr;
-               OnVCamInstallComplete?.Invoke(this, e);
+                eventArgs.Data = returnStr;
+               OnVCamInstallComplete?.Invoke(this, eventArgs);
            
 
         }
@@ -123,7 +123,7 @@ namespace Selbetia.MediaService
         /// A single args instance is reused for every completion, so handlers see later changes to
         /// the same object.
         /// </summary>
-        private InstallEventArgs e = new InstallEventArgs();
+        private InstallEventArgs eventArgs = new InstallEventArgs();
         /// <summary>
         /// 获取系统位数
         /// </summary>

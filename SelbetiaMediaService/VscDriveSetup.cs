@@ -11,37 +11,8 @@ namespace Selbetia.MediaService
 {
     public class VscDriveSetup
     {
-        InstallEventArgs e = new InstallEventArgs();
-        private InstallComplete onInstallComplete;
-        /// <summary>
-        /// Add and remove swap the delegate with CompareExchange and retry until no other thread
-        /// changed it in between, so concurrent subscribers are not lost.
-        /// </summary>
-        public event InstallComplete OnVscInstallComplete
-        {
-            add
-            {
-                InstallComplete installComplete;
-                InstallComplete original = onInstallComplete;
-                do
-                {
-                    installComplete = original;
-                    InstallComplete value2 = (InstallComplete)Delegate.Combine(installComplete, value);
-                    original = System.Threading.Interlocked.CompareExchange(ref onInstallComplete, value2, installComplete);
-                } while (original != installComplete);
-            }
-            remove
-            {
-                InstallComplete installComplete;
-                InstallComplete original = onInstallComplete;
-                do
-                {
-                    installComplete = original;
-                    InstallComplete value2 = (InstallComplete)Delegate.Remove(installComplete, value);
-                    original = System.Threading.Interlocked.CompareExchange(ref onInstallComplete, value2, installComplete);
-                } while (original != installComplete);
-            }
-        }
+        InstallEventArgs eventArgs = new InstallEventArgs();
+        public event InstallComplete OnVscInstallComplete;
 
         /// <summary>
         /// Reports Success synchronously on the caller's thread when the device already exists;
@@ -51,8 +22,8 @@ namespace Selbetia.MediaService
         {
             if (IsInstalled)
             {
-                e.Status = InstallStatus.Success;
-                onInstallComplete?.Invoke(this, e);
+                eventArgs.Status = InstallStatus.Success;
+                OnVscInstallComplete?.Invoke(this, eventArgs);
                 return;
             }
             Thread thread = new Thread(InstallDrive);
@@ -81,14 +52,14 @@ namespace Selbetia.MediaService
             // empty one, counts as Failed.
             if (result.IndexOf("Drivers installed successfully.") > -1)
             {
-                e.Status = InstallStatus.Success;
+                eventArgs.Status = InstallStatus.Success;
             }
             else
             {
-                e.Status = InstallStatus.Failed;
+                eventArgs.Status = InstallStatus.Failed;
             }
-            e.Data = result;
-            onInstallComplete?.Invoke(this, e);
+            eventArgs.Data = result;
+            OnVscInstallComplete?.Invoke(this, eventArgs);
         }
 
         private string cmdPath;
