@@ -46,27 +46,27 @@ namespace Selbetia.MediaService
             // The 10000 start value keeps "   }" lines above the header from being counted. Until
             // the header is found, line > mediaLine stays false for files shorter than that.
             int mediaLine = 10000;
-            int startLine = 0;
-            int endLine = 0;
+            int finishLine = 0;
+            int nSectionEnd = 0;
 
             StreamReader sr = new StreamReader(FrmSetting._scenesXConfigFileName);
             while (!sr.EndOfStream)
             {
-                string Item = sr.ReadLine().ToString();
-                if (Item.Contains(@"" + sectionName + @" : {"))
+                string sLine = sr.ReadLine();
+                if (sLine.Contains(sectionName + " : {"))
                 {
                     mediaLine = line;
                 }
-                if (Item.Contains(@"   }") && line > mediaLine)
+                if (sLine.Contains(@"   }") && line > mediaLine)
                 {
-                    endLine = endLine + 1;
+                    nSectionEnd = nSectionEnd + 1;
                 }
-                // The section ends at the second "   }" line after its header, and startLine holds
-                // that closing line. If the header is missing, mediaLine stays 10000 and startLine
+                // The section ends at the second "   }" line after its header, and finishLine holds
+                // that closing line. If the header is missing, mediaLine stays 10000 and finishLine
                 // stays 0, so nothing is loaded.
-                if (endLine == 2)
+                if (nSectionEnd == 2)
                 {
-                    startLine = line;
+                    finishLine = line;
                     break;
                 }
                 line += 1;
@@ -84,7 +84,7 @@ namespace Selbetia.MediaService
                     string fileStr = sr.ReadLine();
                     // Both bounds are exclusive, so the header and the closing line are never parsed
                     // as keys.
-                    if ((line > mediaLine) && (line < startLine))
+                    if ((line > mediaLine) && (line < finishLine))
                     {
                         if (fileStr.Contains(@"width :"))
                         {
@@ -105,7 +105,7 @@ namespace Selbetia.MediaService
                         else if (fileStr.Contains(@"isStretching :"))
                         {
                             int isStretch = int.Parse(fileStr.Split(':')[1]);
-                            cbStretch.Checked = (isStretch == 1) ? true : false;
+                            cbStretch.Checked = (isStretch == 1);
                         }
                         else if (fileStr.Contains(@"deinterlacing : "))
                         {
@@ -114,7 +114,7 @@ namespace Selbetia.MediaService
                         else if (fileStr.Contains(@"isPlaylistLooping :"))
                         {
                             int isPlayLoop = int.Parse(fileStr.Split(':')[1]);
-                            cbPlayLoop.Checked = (isPlayLoop == 1) ? true : false;
+                            cbPlayLoop.Checked = (isPlayLoop == 1);
                         }
                         else if (fileStr.Contains(@"playlist :"))
                         {
@@ -145,24 +145,24 @@ namespace Selbetia.MediaService
             string str = string.Empty;
             int line = 0;
             int mediaLine = 10000;
-            int endLine = 0;
-            int startLine = 0;
+            int nSectionEnd = 0;
+            int finishLine = 0;
 
             StreamReader sr = new StreamReader(FrmSetting._scenesXConfigFileName);
             while (!sr.EndOfStream)
             {
-                string Item = sr.ReadLine().ToString();
-                if (Item.Contains(@"" + sectionName + @" : {"))
+                string sLine = sr.ReadLine();
+                if (sLine.Contains(sectionName + " : {"))
                 {
                     mediaLine = line;
                 }
-                if (Item.Contains(@"   }") && line > mediaLine)
+                if (sLine.Contains(@"   }") && line > mediaLine)
                 {
-                    endLine = endLine + 1;
+                    nSectionEnd = nSectionEnd + 1;
                 }
-                if (endLine == 2)
+                if (nSectionEnd == 2)
                 {
-                    startLine = line;
+                    finishLine = line;
                     break;
                 }
                 line += 1;
@@ -178,7 +178,7 @@ namespace Selbetia.MediaService
             {
                 string fileStr = sr.ReadLine();
                 // This pass only checks whether the section already has any playlist line.
-                if (line >= mediaLine && line <= startLine)
+                if (line >= mediaLine && line <= finishLine)
                 {
                     if (fileStr.Contains(@"playlist :"))
                     {
@@ -204,11 +204,11 @@ namespace Selbetia.MediaService
                     {
                         str = str + fileStr + "\n";
                     }
-                    else if (line >= startLine)
+                    else if (line >= finishLine)
                     {
                         str = str + fileStr + "\n";
                     }
-                    else if (line > mediaLine && line < startLine)
+                    else if (line > mediaLine && line < finishLine)
                     {
                         if (fileStr.Contains(@"playlist :"))
                         {
@@ -266,24 +266,24 @@ namespace Selbetia.MediaService
         {
             int line = 0;
             int mediaLine = 10000;
-            int startLine = 0;
-            int endLine = 0;
+            int finishLine = 0;
+            int nSectionEnd = 0;
 
             StreamReader sr = new StreamReader(FrmSetting._scenesXConfigFileName);
             while (!sr.EndOfStream)
             {
-                string Item = sr.ReadLine().ToString();
-                if (Item.Contains(@"" + sectionName + @" : {"))
+                string sLine = sr.ReadLine();
+                if (sLine.Contains(sectionName + " : {"))
                 {
                     mediaLine = line;
                 }
-                if (Item.Contains(@"   }") && line > mediaLine)
+                if (sLine.Contains(@"   }") && line > mediaLine)
                 {
-                    endLine = endLine + 1;
+                    nSectionEnd = nSectionEnd + 1;
                 }
-                if (endLine == 2)
+                if (nSectionEnd == 2)
                 {
-                    startLine = line;
+                    finishLine = line;
                     break;
                 }
                 line += 1;
@@ -301,7 +301,7 @@ namespace Selbetia.MediaService
                 string fileStr = sr.ReadLine();
                 // The bounds are exclusive here as well, so the header and the closing line are
                 // copied through the outer else.
-                if ((line > mediaLine) && (line < startLine))
+                if ((line > mediaLine) && (line < finishLine))
                 {
                     if (fileStr.Contains(@"width :"))
                     {

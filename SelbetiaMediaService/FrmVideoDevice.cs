@@ -71,31 +71,31 @@ namespace Selbetia.MediaService
         {
             StreamReader objReader = new StreamReader(FrmSetting._scenesXConfigFileName);
 
-            int n = 0;
-            // i starts at 10000 so braces are not counted before the header; without a header in a
-            // shorter file, j stays 0 and no line falls in the range.
-            int i = 10000;
-            int j = 0;
-            int k = 0;
+            int nLine = 0;
+            // startLine starts at 10000 so braces are not counted before the header; without a
+            // header in a shorter file, finishLine stays 0 and no line falls in the range.
+            int startLine = 10000;
+            int finishLine = 0;
+            int nSectionEnd = 0;
             while (!objReader.EndOfStream)
             {
-                string l = objReader.ReadLine();
-                if (l.Contains(sectionName + " : {"))
+                string sLine = objReader.ReadLine();
+                if (sLine.Contains(sectionName + " : {"))
                 {
-                    i = n;
+                    startLine = nLine;
                 }
                 // Contains also matches deeper-indented closing braces, so each one counts.
-                if (l.Contains("   }") && n > i)
+                if (sLine.Contains("   }") && nLine > startLine)
                 {
-                    k++;
+                    nSectionEnd++;
                 }
-                if (k == 2) { j = n; break; }
-                n++;
+                if (nSectionEnd == 2) { finishLine = nLine; break; }
+                nLine++;
             }
             objReader.Close();
             
             objReader = new StreamReader(FrmSetting._scenesXConfigFileName);
-            n = 0;
+            nLine = 0;
             objReader.BaseStream.Seek(0, SeekOrigin.Begin);
             string resWidth = "";
             string resHeight = "";
@@ -106,7 +106,7 @@ namespace Selbetia.MediaService
                     string str = objReader.ReadLine();
                     // Key tests are case-sensitive, so "device :" does not match "audioDevice :" and
                     // "deviceID :" does not match "audioDeviceID :".
-                    if (n > i && n < j && !str.Contains("device :"))
+                    if (nLine > startLine && nLine < finishLine && !str.Contains("device :"))
                     {
                         if (str.Contains("deviceName :"))
                         {
@@ -172,7 +172,7 @@ namespace Selbetia.MediaService
                         {
                         }
                     }
-                    n++;
+                    nLine++;
                 }
             }
             finally
@@ -287,117 +287,117 @@ namespace Selbetia.MediaService
         {
             StreamReader objReader = new StreamReader(FrmSetting._scenesXConfigFileName);
 
-            int n = 0;
-            int i = 10000;
-            int j = 0;
-            int k = 0;
+            int nLine = 0;
+            int startLine = 10000;
+            int finishLine = 0;
+            int nSectionEnd = 0;
             while (!objReader.EndOfStream)
             {
-                string l = objReader.ReadLine();
-                if (l.Contains(sectionName + " : {"))
+                string sLine = objReader.ReadLine();
+                if (sLine.Contains(sectionName + " : {"))
                 {
-                    i = n;
+                    startLine = nLine;
                 }
-                if (l.Contains("   }") && n > i)
+                if (sLine.Contains("   }") && nLine > startLine)
                 {
-                    k++ ;
+                    nSectionEnd++ ;
                 }
-                if(k == 2){j = n; break;}
-                n++;
+                if(nSectionEnd == 2){finishLine = nLine; break;}
+                nLine++;
             }
             objReader.Close();
 
             objReader = new StreamReader(FrmSetting._scenesXConfigFileName);
-            n = 0;
+            nLine = 0;
             objReader.BaseStream.Seek(0, SeekOrigin.Begin);
             
             // Lines are rejoined with "\n" whatever the file used, and the output always ends with
             // a newline.
-            string aa = "";
+            string content = "";
             while (!objReader.EndOfStream)
             {
                 string str = objReader.ReadLine();
-                if (n > i && n < j)
+                if (nLine > startLine && nLine < finishLine)
                 {
                     if (str.Contains("device :"))
                     {
-                        aa = aa + "          device : " + this.device + "\n";
+                        content = content + "          device : " + this.device + "\n";
                     }
                     else if (str.Contains("deviceName :"))
                     {
-                        aa = aa + "          deviceName : " + this.deviceName + "\n";
+                        content = content + "          deviceName : " + this.deviceName + "\n";
                     }
                     else if (str.Contains("deviceID :"))
                     {
-                        aa = aa + "          deviceID : " + this.deviceID + "\n";
+                        content = content + "          deviceID : " + this.deviceID + "\n";
                     }
                     else if (str.Contains("customResolution :"))
                     {
                         if (cbCustomResolution.Checked)
-                            aa = aa + "          customResolution : " + "1" + "\n";
+                            content = content + "          customResolution : " + "1" + "\n";
                         else
-                            aa = aa + "          customResolution : " + "0" + "\n";
+                            content = content + "          customResolution : " + "0" + "\n";
                     }
                     else if (str.Contains("resolutionWidth :"))
                     {
                         // Written from the fields whether or not custom resolution is checked;
                         // they stay 0 until a resolution is picked.
-                        aa = aa + "          resolutionWidth : " + resolutionWidth + "\n";
+                        content = content + "          resolutionWidth : " + resolutionWidth + "\n";
                     }
                     else if (str.Contains("resolutionHeight :"))
                     {
-                        aa = aa + "          resolutionHeight : " + resolutionHeight + "\n";
+                        content = content + "          resolutionHeight : " + resolutionHeight + "\n";
                     }
                     else if (str.Contains("frameInterval :"))
                     {
-                        aa = aa + "          frameInterval : " + frameInterval + "\n";
+                        content = content + "          frameInterval : " + frameInterval + "\n";
                     }
                     else if (str.Contains("flipImage :"))
                     {
                         // Flip values come from the checkboxes, not the filp fields.
                         if (cbFlipV.Checked)
-                            aa = aa + "          flipImage : " + "1" + "\n";
+                            content = content + "          flipImage : " + "1" + "\n";
                         else
-                            aa = aa + "          flipImage : " + "0" + "\n";
+                            content = content + "          flipImage : " + "0" + "\n";
                     }
                     else if (str.Contains("flipImageHorizontal :"))
                     {
                         if (cbFlipH.Checked)
-                            aa = aa + "          flipImageHorizontal : " + "1" + "\n";
+                            content = content + "          flipImageHorizontal : " + "1" + "\n";
                         else
-                            aa = aa + "          flipImageHorizontal : " + "0" + "\n";
+                            content = content + "          flipImageHorizontal : " + "0" + "\n";
                     }
 
                     else if (str.Contains("audioDevice :"))
                     {
-                        aa = aa + "          audioDevice : " + this.audioDevice + "\n";
+                        content = content + "          audioDevice : " + this.audioDevice + "\n";
                     }
                     else if (str.Contains("audioDeviceName :"))
                     {
-                        aa = aa + "          audioDeviceName : " + this.audioDeviceName + "\n";
+                        content = content + "          audioDeviceName : " + this.audioDeviceName + "\n";
                     }
                     else if (str.Contains("audioDeviceID :"))
                     {
-                        aa = aa + "          audioDeviceID : " + this.audioDeviceID + "\n";
+                        content = content + "          audioDeviceID : " + this.audioDeviceID + "\n";
                     }
                     else
                     {
-                        aa = aa + str + "\n";
+                        content = content + str + "\n";
                     }   
                 }
                 else
                 {
-                    aa = aa + str + "\n";
+                    content = content + str + "\n";
                 }
-                n++;
+                nLine++;
             }
             objReader.Close();
 
             // false overwrites the file instead of appending.
-            StreamWriter bw = new StreamWriter(FrmSetting._scenesXConfigFileName, false);
-            bw.Write(aa);
-            bw.Flush();
-            bw.Close();
+            StreamWriter sw = new StreamWriter(FrmSetting._scenesXConfigFileName, false);
+            sw.Write(content);
+            sw.Flush();
+            sw.Close();
         }
 
         /// <summary>
@@ -414,33 +414,31 @@ namespace Selbetia.MediaService
 
             StreamReader objReader = new StreamReader(FrmSetting._scenesXConfigFileName);
             bool isExist = false;
-            int n = 0;
-            int i = 10000;
-            int k = 0;
+            int nLine = 0;
+            int startLine = 10000;
+            int nSectionEnd = 0;
 
             while (!objReader.EndOfStream)
             {
                 string str = objReader.ReadLine();
                 if (!sectionName.Equals("") && str.Contains(sectionName + " : {"))
                 {
-                    i = n;
+                    startLine = nLine;
                 }
-                if (str.Contains("   }") && n > i)
+                if (str.Contains("   }") && nLine > startLine)
                 {
-                    k++;
+                    nSectionEnd++;
                 }
-                if (device.Length > 0 && str.Contains(device) && !(n > i && k < 2))
+                if (device.Length > 0 && str.Contains(device) && !(nLine > startLine && nSectionEnd < 2))
                 {
                     isExist = true;
                     break;
                 }
-                n++;
+                nLine++;
             }
             objReader.Close();
 
-            if (isExist == true)
-                return true;
-            return false;
+            return isExist;
         }
         
         
