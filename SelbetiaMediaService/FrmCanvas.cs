@@ -116,9 +116,9 @@ namespace Selbetia.MediaService
             g.PixelOffsetMode = System.Drawing.Drawing2D.PixelOffsetMode.HighQuality;
         }
 
-        public void SetToolBox(FrmToolBox frmToolBarEx)
+        public void SetToolBox(FrmToolBox frmToolBox)
         {
-            toolBox = frmToolBarEx;
+            toolBox = frmToolBox;
         }
 
         private void ShowToolBox(bool isDraw)
@@ -128,19 +128,19 @@ namespace Selbetia.MediaService
             {
                 return;
             }
-            FrmToolBox f3 = new FrmToolBox();
-            f3.Location = new Point(ToolBoxConfig.PosX, ToolBoxConfig.PosY);
-            f3.StartPosition = FormStartPosition.Manual;
+            FrmToolBox frmToolBox = new FrmToolBox();
+            frmToolBox.Location = new Point(ToolBoxConfig.PosX, ToolBoxConfig.PosY);
+            frmToolBox.StartPosition = FormStartPosition.Manual;
             if (isDraw)
             {
-                f3.MdiParent = this;
+                frmToolBox.MdiParent = this;
             }
-            f3.Show();
+            frmToolBox.Show();
             if (isDraw)
             {
                 // While drawing, the toolbox becomes a child window of the canvas. Otherwise it is
                 // a top-level window at the stored position.
-                SetParent((int)f3.Handle, (int)this.Handle);
+                SetParent((int)frmToolBox.Handle, (int)this.Handle);
             }
         }
 
@@ -210,8 +210,7 @@ namespace Selbetia.MediaService
 
         private void FrmCanvas_KeyPress(object sender, KeyPressEventArgs e)
         {
-            char keyChar = e.KeyChar;
-            switch (keyChar)
+            switch (e.KeyChar)
             {
                 // Escape saves and closes; KeyPreview lets the form see the key before child
                 // controls.

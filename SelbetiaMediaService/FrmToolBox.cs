@@ -127,9 +127,8 @@ namespace Selbetia.MediaService
 
         private void FrmToolBox_Move(object sender, EventArgs e)
         {
-            Point pos = this.Location;
             // Each move stores the position in ToolBoxConfig.
-            ToolBoxConfig.PosX = pos.X;
+            ToolBoxConfig.PosX = this.Location.X;
             ToolBoxConfig.PosY = this.Location.Y;
         }
 
@@ -139,12 +138,12 @@ namespace Selbetia.MediaService
         private void imgPen_Click(object sender, EventArgs e)
         {
             int penSize = 2;
-            Color cusotmColor = Color.Red;
+            Color customColor = Color.Red;
             // While already drawing, a click only resets the pen to red, width 2; no new canvas is
             // created.
             if (ToolBoxConfig.IsDrawing)
             {
-                frmCanvas.SetPen(cusotmColor, penSize);
+                frmCanvas.SetPen(customColor, penSize);
                 return;
             }
             // The toolbar and camera window are hidden while the desktop is captured so that they
@@ -161,7 +160,7 @@ namespace Selbetia.MediaService
             this.MdiParent = frmCanvas;
             frmCanvas.SetToolBox(this);
             frmCanvas.SetScreenShot(screenShot);
-            frmCanvas.SetPen(cusotmColor, penSize);
+            frmCanvas.SetPen(customColor, penSize);
             frmCanvas.Show();
 
             int h1 = this.Handle.ToInt32();
@@ -269,7 +268,7 @@ namespace Selbetia.MediaService
 
         private void btnDummy_Click(object sender, EventArgs e)
         {
-            bDummyPressed = bDummyPressed == true? false : true;
+            bDummyPressed = !bDummyPressed;
             if(bDummyPressed)
             {
                 btnDummy.Image = Properties.Resources.dummy;

@@ -87,8 +87,7 @@ namespace Selbetia.MediaService
 
 		private void SelectForm_KeyPress(object sender, KeyPressEventArgs e)
 		{
-			char keyChar = e.KeyChar;
-			switch (keyChar)
+			switch (e.KeyChar)
 			{
 			case '\u001b':
 				// Closing a modal dialog without a result reports Cancel to ShowDialog, leaving
@@ -146,14 +145,14 @@ namespace Selbetia.MediaService
 
 		protected override void WndProc(ref Message m)
 		{
-			if (m.Msg == 132)
+			if (m.Msg == WM_NCHITTEST)
 			{
 				int lparam = m.LParam.ToInt32();
 				// WM_NCHITTEST carries the cursor's screen position in lParam: the low 16 bits are
 				// x and the bits shifted down by 16 are y, both signed, as left of or above the
 				// primary monitor they are negative. The point is converted to client coordinates
 				// before testing.
-				Point point = new Point((short)(lparam & 0xFFFF), m.LParam.ToInt32() >> 16);
+				Point point = new Point((short)(lparam & 0xFFFF), lparam >> 16);
 				point = PointToClient(point);
 				if (point.Y > cBorder && point.Y < base.Height - cBorder && point.X > cBorder && point.X < base.Width - cBorder)
 				{
@@ -161,7 +160,7 @@ namespace Selbetia.MediaService
 					// it. The checks below run in order and later ones overwrite earlier ones, so
 					// a corner result (13, 14, 16, 17) wins over a plain edge result (10, 11, 12,
 					// 15).
-					m.Result = (IntPtr)2;
+					m.Result = (IntPtr)HTCAPTION;
 				}
 				if (point.X < cBorder)
 				{
