@@ -25,7 +25,7 @@ namespace Selbetia.MediaService
         private IPin pPinVSC = null;
 
         private DsDevice audioInputDevice = null;
-        private DsDevice audioRendererCategory = null;
+        private DsDevice audioRendererVsc = null;
 
         private ICaptureGraphBuilder2 capGraph = null;
 
@@ -157,17 +157,17 @@ namespace Selbetia.MediaService
                     {
                         if (os < 6)
                         {
-                            audioRendererCategory = _Device;
+                            audioRendererVsc = _Device;
                             break;
                         }
                         else if (name.StartsWith("Speaker"))
                         {
-                            audioRendererCategory = _Device;
+                            audioRendererVsc = _Device;
                             break;
                         }
                     }
                 }
-                if (audioRendererCategory == null)
+                if (audioRendererVsc == null)
                 {
                     throw new Exception("未安装虚拟声卡。");
                 }
@@ -185,7 +185,7 @@ namespace Selbetia.MediaService
                 }
 
                 //音频设备画布
-                hr = m_FilterGraph.AddSourceFilterForMoniker(audioRendererCategory.Mon, null, audioRendererCategory.Name, out vscFilter);
+                hr = m_FilterGraph.AddSourceFilterForMoniker(audioRendererVsc.Mon, null, audioRendererVsc.Name, out vscFilter);
                 DsError.ThrowExceptionForHR(hr);
                 hr = capGraph.FindPin(vscFilter, PinDirection.Input, null, null, true, 0, out pPinVSC);
                 DsError.ThrowExceptionForHR(hr);
@@ -195,7 +195,7 @@ namespace Selbetia.MediaService
                 DsError.ThrowExceptionForHR(hr);
                 #endregion
 
-                #region 运行Grapg
+                #region 运行Graph
                 m_pMC = m_FilterGraph as IMediaControl;
                 if (m_pMC != null)
                 {
@@ -253,7 +253,7 @@ namespace Selbetia.MediaService
                     pPinMac = null;
                     pPinVSC = null;
                     audioInputDevice = null;
-                    audioRendererCategory = null;
+                    audioRendererVsc = null;
                     capGraph = null;
                     isMicOpen = false;
                     // Forces the runtime wrappers of the dropped COM objects to be collected, and

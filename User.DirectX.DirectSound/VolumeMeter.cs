@@ -270,18 +270,18 @@ namespace User.DirectX.DirectSound {
                 if (leftAverage < rightAverage)
                     leftAverage = rightAverage;
 
-                double oldValue = leftAverage - progressBar1.Value;
+                double gap = leftAverage - progressBar1.Value;
                 double oldPos = progressBar1.Value;
                 // Step per frame spreads the gap over about sampleDelay ms. A gap of 1000 with 100
                 // and 10 moves 100 per frame over 10 frames. A sampleDelay of 0 gives an infinite
                 // step, so the bar jumps.
-                double newVelocity = (oldValue / sampleDelay * frameDelay);
+                double newVelocity = (gap / sampleDelay * frameDelay);
 
                 // Keeps a tiny gap moving instead of stalling.
                 if (Math.Abs(newVelocity) < 0.01)
-                    newVelocity = Math.Sign(oldValue) * 0.01;
+                    newVelocity = Math.Sign(gap) * 0.01;
 
-                double abaNew = Math.Abs(newVelocity);
+                double absVelocity = Math.Abs(newVelocity);
 
                 if (progressBar1.Value == leftAverage) {
                     Thread.Sleep(sampleDelay);
@@ -295,7 +295,7 @@ namespace User.DirectX.DirectSound {
 
                 while (true) {
                     if (progressBar1.Value != leftAverage) {
-                        if (abaNew < Math.Abs(leftAverage - progressBar1.Value)) {
+                        if (absVelocity < Math.Abs(leftAverage - progressBar1.Value)) {
                             // oldPos keeps the fractional position, so steps below 1 still add up
                             // instead of being lost to rounding.
                             oldPos += newVelocity;
