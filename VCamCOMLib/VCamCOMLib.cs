@@ -32,10 +32,10 @@ namespace VCamCOMLib
             IConnectionPoint pCP;
             // The Guid byte-array constructor needs exactly 16 bytes. This is the IID that
             // FindConnectionPoint looks up on the container.
-            Guid tmp = new Guid(new byte[] { 0xf2, 0x23, 0xfe, 0x8c, 0x63, 0xe8, 0x74, 0x46,
+            Guid iid = new Guid(new byte[] { 0xf2, 0x23, 0xfe, 0x8c, 0x63, 0xe8, 0x74, 0x46,
                                 0x8a, 0xe8, 0x0b, 0x20, 0x51, 0x13, 0x00, 0x11 });
-            m_ConnectionPointContainer.FindConnectionPoint(ref tmp, out pCP);
-            m_ConnectionPoint = (IConnectionPoint)pCP;
+            m_ConnectionPointContainer.FindConnectionPoint(ref iid, out pCP);
+            m_ConnectionPoint = pCP;
             // The sink list is created here, not in the constructor, so it stays null until Init
             // runs.
             m_aEventSinkHelpers = new System.Collections.ArrayList();
