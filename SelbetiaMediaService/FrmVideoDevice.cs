@@ -30,9 +30,10 @@ namespace Selbetia.MediaService
         public int resolutionWidth;
         public int resolutionHeight;
         /// <summary>
-        /// Frame duration in units of 1/10,000,000 s; 30 fps gives 333333.
+        /// Frame duration in units of 1/10,000,000 s; 30 fps gives 333333. It starts at the 30 that
+        /// the designer puts in tbFPS, which raises no TextChanged.
         /// </summary>
-        public int frameInterval;
+        public int frameInterval = 333333;
 
         private FilterInfoCollection videoDevices;//视频设备;
         private FilterInfoCollection audioDevices;//音频输入设备

@@ -144,6 +144,12 @@ namespace SelbetiaMediaService.Tests
                 "resolutionWidth : 1280", "resolutionHeight : 720", "frameInterval : 400000", "flipImage : 1", "flipImageHorizontal : 0",
                 "audioDevice : wave:{6C3A1F20-8E34-4B5A-9D2C-0A1B2C3D4E5F}", "audioDeviceName : Microphone (USB Audio)", "audioDeviceID : " })
                 Assert.Contains("          " + line, section);
+
+            // At 30 fps, the FPS the designer shows, OK with the FPS untouched keeps the interval and the section opens again.
+            File.WriteAllText(file, File.ReadAllText(file).Replace("frameInterval : 400000", "frameInterval : 333333"));
+            Ui.Click(Ui.Find<Button>(Open(new FrmVideoDevice("视频设备")), "bOK"));
+            Assert.Contains("          frameInterval : 333333", Section("视频设备"));
+            Assert.Equal("30", Ui.Find<TextBox>(Open(new FrmVideoDevice("视频设备")), "tbFPS").Text);
         }
 
         [Fact]
