@@ -30,8 +30,7 @@ namespace Selbetia.MediaService
         public int resolutionWidth;
         public int resolutionHeight;
         /// <summary>
-        /// Frame duration in units of 1/10,000,000 s; 30 fps gives 333333. It starts at the 30 that
-        /// the designer puts in tbFPS, which raises no TextChanged.
+        /// Frame duration in units of 1/10,000,000 s; 30 fps gives 333333.
         /// </summary>
         public int frameInterval = 333333;
 
