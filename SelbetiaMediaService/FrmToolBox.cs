@@ -215,10 +215,7 @@ namespace Selbetia.MediaService
             }
             else
             {
-                frmCam.FrmCameraFormClose();
-                frmCam.Close();
-                frmCam = null;
-                btnOpenCam.Image = Properties.Resources.camera_hui;
+                CloseCamForm();
             }
             btnOpenCam.Enabled = true;
         }
@@ -227,7 +224,7 @@ namespace Selbetia.MediaService
         {
             if (null != frmCam)
             {
-                // Closed as the camera button closes it, so the next press opens the camera again.
+                // Stops the camera and resets the button, so the next press opens the camera again.
                 frmCam.FrmCameraFormClose();
                 frmCam.Close();
                 frmCam = null;
